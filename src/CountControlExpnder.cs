@@ -224,4 +224,32 @@ public class CountControlExpnder :CoreSystem. CoreMonoBehaviour
             _callback.Invoke(value);
         }
     }
+
+    /// <summary>
+    /// Splits value into digits, index 0 the ones digit. Example: 42 with 4 digits gives
+    /// [2, 4, 0, 0].
+    /// </summary>
+    private int[] GetNumberParse(int value, int digits)
+    {
+        int[] np = new int[digits];
+        for (int i = 0; i < digits; i++)
+        {
+            np[i] = value % 10;
+            value /= 10;
+        }
+        return np;
+    }
+
+    /// <summary>
+    /// Joins digits back into a value, index 0 the ones digit.
+    /// </summary>
+    private int SetNumberParse(int[] np)
+    {
+        int value = 0;
+        for (int i = np.Length - 1; i >= 0; i--)
+        {
+            value = value * 10 + np[i];
+        }
+        return value;
+    }
 }

@@ -130,7 +130,7 @@ public class DialogControl : ControlBase, IDialogControl
 	/// <param name="text">入力文字列です</param>
 	/// <param name="callback">選択結果を伝えるためのコールバックです</param>
 	/// <param name="mode">モードです</param>
-	public static void QueueDialog(string title, string text, UnityAction<bool> callback, Mode mode){
+	public static void QueueDialog(string title, string text, UnityAction<bool> callback, Mode mode = Mode.YesNo){
 		// _instance must be set by Awake before any queueing, or these calls throw.
 		isDialog = true;
 		_instance.DialogQueue.Enqueue ( new DialogQueueData( title,text,callback,mode,0f,false ) );

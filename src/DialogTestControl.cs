@@ -7,7 +7,6 @@ using DG.Tweening;
 
 using CoreSystem;
 using CoreSystem.Expander;
-using CoreSystem.Expander.Button;
 using CoreSystem.SoundControl;
 
 

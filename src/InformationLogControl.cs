@@ -44,6 +44,8 @@ public class InformationLogControl : ComponentsBase
 
 	public bool startCue = true;
 
+	private bool isMotion;
+
 	public override void ResetControlComponents()
 	{
 		SetControlComponents();

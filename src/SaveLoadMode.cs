@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using CoreSystem;
+using SoundManager = CoreSystem.SoundManager;
 using UnityEngine;
 
 // ReSharper disable once InconsistentNaming

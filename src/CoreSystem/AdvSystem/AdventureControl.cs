@@ -98,7 +98,7 @@ namespace CoreSystem.AdvSystem {
 		/// スキップモードボタン入力時
 		/// </summary>
 		public  void OnSkipMode(ButtonEventData e) {
-			if(AdventureDataControl.advMode == AdventureDataControl.AdvMode.advMode) {
+			if(AdventureDataControl.advMode == AdvMode.advMode) {
 				if(AdventureDataControl.LockSkip == false) {
 					AdventureDataModel.LockSkipButton = true;
 					advDataModel.OnNext();
@@ -109,7 +109,7 @@ namespace CoreSystem.AdvSystem {
 		/// オートモードボタン入力時
 		/// </summary>
 		public  void OnAutoMode(ButtonEventData e) {
-			if(AdventureDataControl.advMode == AdventureDataControl.AdvMode.advMode) {
+			if(AdventureDataControl.advMode == AdvMode.advMode) {
 				AdventureDataModel.LockAutoButton = true;
 				advDataModel.OnNext();
 			}
@@ -120,7 +120,7 @@ namespace CoreSystem.AdvSystem {
 		/// </summary>
 		public  void OnSceneJump(ButtonEventData e) {
 			if(AdventureDataControl.LockJump == false){
-				if(AdventureDataControl.advMode == AdventureDataControl.AdvMode.advMode && !advDataModel.IsJumpMode) {
+				if(AdventureDataControl.advMode == AdvMode.advMode && !advDataModel.IsJumpMode) {
 					if(options.sceneSkipS > 0 || options.sceneSkipH > 0) {
 						if(OptionSaveSet.Save.defaultOption.skipDialog) {
 							DialogControl.QueueDialog("シーンジャンプしますか？",string.Empty,(b) => {

@@ -8,21 +8,23 @@ using DG.Tweening;
 using UnityEngine.EventSystems;
 
 namespace CoreSystem.AdvSystem {
+	/// <summary>エリアタイプ</summary>
+	public enum AdvMode {
+		advMode = 0,
+		normal = 0,
+		simple = 1,
+		titleMode = 2,
+		readSave = 3,
+		executing = 4,
+		reading = 5,
+		valueSave = 6,
+		tipsMode = 7,
+		ending = 8,
+	}
 	/// <summary>
 	/// アドベンチャーコントロールデータ制御
 	/// </summary>
 	public class AdventureDataControl : CoreMonoBehaviour {
-		/// <summary>エリアタイプ</summary>
-		public enum AdvMode {
-			advMode = 0,
-			titleMode = 2,
-			readSave = 3,
-			executing = 4,
-			reading = 5,
-			valueSave = 6,
-			tipsMode = 7,
-			ending = 8,
-		}
 		public static AdvMode advMode = AdvMode.advMode;
 
 		/// <summary>セーブ、ロード、クイックセーブ、クイックロード制限</summary>

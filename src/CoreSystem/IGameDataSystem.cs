@@ -1,0 +1,7 @@
+namespace CoreSystem
+{
+	public interface IGameDataSystem
+	{
+		void SaveDataPf(string name, bool d);
+	}
+}

@@ -1,0 +1,13 @@
+namespace CoreSystem
+{
+    /// <summary>
+    /// Side of a Selectable grid.
+    /// </summary>
+    public enum PositionSide
+    {
+        Up,
+        Down,
+        Left,
+        Right,
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the dialog box control.
+/// </summary>
+public interface IDialogControl
+{
+}

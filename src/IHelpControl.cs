@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the help screen control.
+/// </summary>
+public interface IHelpControl
+{
+}

@@ -1,0 +1,16 @@
+// Stand-in for Unity's UnityEngine.EventSystems.UIBehaviour: base of the uGUI components.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        protected virtual void Reset() { }
+
+        public virtual bool IsActive() { return isActiveAndEnabled; }
+        public bool IsDestroyed() { return this == null; }
+    }
+}
