@@ -17,6 +17,8 @@ public class TitleView : ViewBase
     [SerializeField]
     float _settingTime = 0.3f;
 
+    Tween _tween;
+
     public override void SetInitialize(object obj)
     {
         Group.alpha = 0.0f;
@@ -56,9 +58,16 @@ public class TitleView : ViewBase
         get { return canvasGroup != null ? canvasGroup : gameObject.AddComponent<CanvasGroup>(); }
     }
 
+    /// <summary>
+    /// A new fade replaces one still running.
+    /// </summary>
     IEnumerator Fade(float alpha, float time)
     {
-        Group.DOFade(alpha, time).SetEase(Ease.Linear);
+        if (_tween != null)
+        {
+            _tween.Kill();
+        }
+        _tween = Group.DOFade(alpha, time).SetEase(Ease.Linear);
         return Wait(time);
     }
 

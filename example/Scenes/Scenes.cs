@@ -33,7 +33,21 @@ namespace Example
                 Expander(c, "Test2", t.Test2, "Test2");
                 Expander(c, "Test3", t.Test3, "Test3");
             }));
+            RegisterStory();
+            RegisterSaveLoad();
+            RegisterExtras();
+            RegisterOptionHelp();
+            RegisterMovie();
         }
+
+        // Each screen group registers its scenes and prefabs in a file of its own.
+        static partial void RegisterStory();
+        static partial void RegisterSaveLoad();
+        static partial void RegisterExtras();
+        static partial void RegisterOptionHelp();
+        static partial void RegisterMovie();
+        // Screens every scene's CoreSystem carries besides the dialog (information pop-ups, side log, debug window).
+        static partial void AddCoreScreens(GameObject core);
 
         // The object every scene carries: GameStarter + CoreModalControl + SaveLoadMode, FrontView, the dialog, an EventSystem.
         public static GameObject CoreSystemObject(bool boot = false, RootManager root = null)
@@ -64,6 +78,7 @@ namespace Example
             Ui(frame, "Text", typeof(TMPro.TextMeshProUGUI));
             Expander(frame, "yesButton", d.OnApply, "Yes");
             Expander(frame, "noButton", d.OnCancel, "No");
+            AddCoreScreens(core);
             Reset(core);
             return core;
         }
