@@ -39,8 +39,8 @@ public class ActiveLogControl
 
     public void AddActiveLog(string s)
     {
-        // The string is not added; the only change is dropping the entry at index MaxLine once the
-        // count goes past the cap.
+        // The newest line goes first; the oldest is dropped once the count goes past the cap.
+        _ActiveLog.Insert(0, s);
         if (_ActiveLog.Count > MaxLine)
         {
             _ActiveLog.RemoveAt(MaxLine);

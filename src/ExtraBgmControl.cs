@@ -181,7 +181,7 @@ public class ExtraBgmControl : ControlBase
             tracks = n;
             _TrackText.text = _datas[tracks].name;
 
-            var loadfile = string.Format("extra/{0}", _datas[tracks].thum);
+            var loadfile = string.Format("extra@{0}", _datas[tracks].thum);
             _Images.sprite = AssetLoad.Load<Sprite>(loadfile);
             _Images.enabled = true;
         }

@@ -37,10 +37,10 @@ public class ExtraCgButtonHandler : CoreMonoBehaviour
 
             if (!string.IsNullOrEmpty(da.file))
             {
-                // A path with a folder loads "folder/name.png"; a bare name loads from "extra",
-                // e.g. "ab" becomes "extra/ab.png".
+                // A path with a folder loads from the bundle of that name; a bare name loads from
+                // "extra", e.g. "ab" becomes "extra@ab.png".
                 string[] ss = da.file.Split('/');
-                string fi = ss.Length > 1 ? string.Format("{0}/{1}.png", ss[0], ss[1]) : string.Format("extra/{0}.png", ss[0]);
+                string fi = ss.Length > 1 ? string.Format("{0}@{1}.png", ss[0], ss[1]) : string.Format("extra@{0}.png", ss[0]);
 
                 // The sprite is reloaded only when the path changes, so redrawing the same page
                 // does not load again.

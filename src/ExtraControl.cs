@@ -56,7 +56,7 @@ public class ExtraControl : ControlBase, IModalStartDelay
             yield return AssetLoad.AssetLoaderDB(new AssetBundleReceiver("extraimage"));
 
             IsShow = true;
-            _ExtraEventHandler.SetData(1);
+            _ExtraEventHandler.SetData((int)ExtraMainControl.Extramode);
 
             yield return StartCoroutine(ShowMotion());
 

@@ -138,7 +138,7 @@ public class ExtraEventHandler : CoreMonoBehaviour
                     }
                     else
                     {
-                        item.now = data.dataCount;
+                        item.now = SystemDataSet.Save.advDataControl.GetImageLogCount(data.ident);
                     }
 
                     item.max = data.dataCount;
@@ -209,7 +209,7 @@ public class ExtraEventHandler : CoreMonoBehaviour
                 // Only the unlocked pictures of the entry are passed, in data order.
                 for (int i = 0; i < dat.dataCount; i++)
                 {
-                    if (SystemDataSet.Save.advDataControl.CheckImageLog(dat.data[i]) || GameDatas.debugSwitch[0])
+                    if (SystemDataSet.Save.advDataControl.CheckImageLog(dat.data[i]) || dat.ident == "open" || GameDatas.debugSwitch[0])
                     {
                         ss.Add(dat.data[i]);
                     }

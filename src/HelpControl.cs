@@ -54,7 +54,7 @@ public class HelpControl : ControlBase, IHelpControl
 
     public void OnCloseDone(ButtonEventData b)
     {
-        CoreModalControl.Instance.restorModal(this.gameObject);
+        OnHide(this.gameObject);
     }
 
     public void OnNextDone(ButtonEventData b)

@@ -49,7 +49,7 @@ public class OptionControl : ControlBase
     /// <summary>
     /// Guards against loading the scene twice; OnDestroy clears it when the scene goes away.
     /// </summary>
-    public static bool isLoad;
+    private static bool isLoad;
 
     /// <summary>
     /// Set when opened from the title, which has no title to go back to.
@@ -78,10 +78,9 @@ public class OptionControl : ControlBase
 
     private void Awake()
     {
-        // Text speed is the per-character wait (higher is slower); auto time is in seconds.
-        SetSlider(_textSpeed, 0f, 20f, v => adv.textSpeeds = v);
-        SetSlider(_autoTime, 0.5f, 10f, v => adv.autoModeTime = v);
-        SetSlider(_windowAlpha, 0f, 1f, v => adv.windowAlpha = v);
+        _textSpeed.onValueChanged.AddListener(v => adv.textSpeeds = v);
+        _autoTime.onValueChanged.AddListener(v => adv.autoModeTime = v);
+        _windowAlpha.onValueChanged.AddListener(v => adv.windowAlpha = v);
 
         SetToggle(_skipUnread, b => adv.skipModeType = b);
         SetToggle(_skipColor, b => adv.skipModeColor = b);
@@ -102,19 +101,7 @@ public class OptionControl : ControlBase
         isLoad = false;
     }
 
-    private void Update()
-    {
-        // Escape is taken here, before CoreModalControl would open the quit dialog for it.
-        if (IsShow && Input.GetKeyDown(KeyCode.Escape) && CoreModalControl.Instance.IsActiveInput(gameObject))
-        {
-            Close();
-        }
-    }
-
-    /// <summary>
-    /// Shows the current values.
-    /// </summary>
-    public void DrawUpdate()
+    private void DrawUpdate()
     {
         _textSpeed.value = adv.textSpeeds;
         _autoTime.value = adv.autoModeTime;
@@ -161,14 +148,18 @@ public class OptionControl : ControlBase
         yield break;
     }
 
-    public override void OnRightClick()
+    /// <summary>
+    /// The down and up buttons of a slider (buttonIndex -1 / 1) move it by a twentieth of its range.
+    /// </summary>
+    public void OnStep(ButtonEventData e)
     {
-        Close();
+        var s = e.target.transform.parent.GetComponent<Slider>();
+        s.value += e.buttonIndex * (s.maxValue - s.minValue) / 20f;
     }
 
     public void OnCloseDone(ButtonEventData e)
     {
-        Close();
+        CoreModalControl.Instance.RestorModalUnloadScene(gameObject, "OptionScene");
     }
 
     public void OnTitleGoback(ButtonEventData e)
@@ -180,18 +171,6 @@ public class OptionControl : ControlBase
                 StartCoroutine(CoreModalControl.Instance.TitleGoback());
             }
         }, DialogControl.Mode.YesNo, true);
-    }
-
-    private void Close()
-    {
-        CoreModalControl.Instance.RestorModalUnloadScene(gameObject, "OptionScene");
-    }
-
-    private static void SetSlider(Slider s, float min, float max, Action<float> set)
-    {
-        s.minValue = min;
-        s.maxValue = max;
-        s.onValueChanged.AddListener(v => set(v));
     }
 
     private static void SetToggle(Toggle t, Action<bool> set)

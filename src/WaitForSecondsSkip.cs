@@ -49,9 +49,8 @@ public class WaitForSecondsSkip : CustomYieldInstruction
             bool b = _wait < 0f || Time.realtimeSinceStartup < _wait;
             if (!b)
             {
-                // Decremented on every check that finishes, so polling again after it finishes
-                // lowers the counter further.
-                _waitForSecondsCounter--;
+                // Kept at 0 once reset, so every other pending wait still sees the reset.
+                if (_waitForSecondsCounter > 0) _waitForSecondsCounter--;
                 Debug.Log("WaitForSecondsCounter= " + _waitForSecondsCounter);
             }
             return b;

@@ -1,11 +1,15 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
-using UnityEngine;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Runs the game through the example host, as a player does, in a fresh save folder.
+// Runs the game through the example host, as a player does, in a fresh save folder. Each run starts
+// as a new process would: the game's static fields are put back to their values at load.
 public sealed class GameRun
 {
     public readonly string Save;
@@ -13,6 +17,7 @@ public sealed class GameRun
     public GameRun(string scene = null, string save = null)
     {
         Save = save ?? Path.Combine(Path.GetTempPath(), "cs-test-" + Guid.NewGuid().ToString("N"));
+        RestoreStatics();
         Example.Program.Start(scene ?? Example.Scenes.Boot, Save, null);
     }
 
@@ -24,5 +29,42 @@ public sealed class GameRun
         return shown;
     }
 
-    public static GameObject Find(string path) => GameObject.Find(path);
+    static readonly List<(FieldInfo field, object value)> initial = new List<(FieldInfo, object)>();
+
+    [ModuleInitializer]
+    internal static void TakeStatics()
+    {
+        var game = typeof(CoreSystem.GameStarter).Assembly;
+        var types = new HashSet<Type>();
+        foreach (var t in game.GetTypes())
+            for (var b = t; b != null && b.Assembly == game; b = b.BaseType)
+                if (!b.ContainsGenericParameters) types.Add(b);
+        foreach (var t in types)
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) initial.Add((f, Copy(f.GetValue(null))));
+    }
+
+    static void RestoreStatics()
+    {
+        foreach (var (f, v) in initial) f.SetValue(null, Copy(v));
+    }
+
+    // Fresh arrays and collections, so a run cannot change the values kept for the next one.
+    static object Copy(object v)
+    {
+        if (v is Array a) return a.Clone();
+        if (v is IList l && v.GetType().GetConstructor(Type.EmptyTypes) != null)
+        {
+            var n = (IList)Activator.CreateInstance(v.GetType());
+            foreach (var x in l) n.Add(x);
+            return n;
+        }
+        if (v is IDictionary d && v.GetType().GetConstructor(Type.EmptyTypes) != null)
+        {
+            var n = (IDictionary)Activator.CreateInstance(v.GetType());
+            foreach (DictionaryEntry x in d) n.Add(x.Key, x.Value);
+            return n;
+        }
+        return v;
+    }
 }

@@ -281,10 +281,8 @@ namespace CoreSystem.AdvSystem
                                 }
                                 else
                                 {
-                                    // Fill ratio is elapsed realtime over the deadline, not over
-                                    // the wait length, so with a deadline of 105 s and 5 s of wait
-                                    // the bar goes from about 0.95 to 1.0 rather than from 0 to 1.
-                                    UiBase.autoBarFillAmount = Time.realtimeSinceStartup / _autoModeExecTime;
+                                    // Fill ratio is the part of the wait gone by, from 0 to 1.
+                                    UiBase.autoBarFillAmount = 1f - (_autoModeExecTime - Time.realtimeSinceStartup) / options.autoModeTime;
                                     if (Time.realtimeSinceStartup >= _autoModeExecTime)
                                     {
                                         OnResetAutoMode();
@@ -876,11 +874,9 @@ namespace CoreSystem.AdvSystem
                     controlData.jumplabel = enableSelectors[n].jumplabel;
                 }
 
-                // A jump file set here only changes filename. The jumpfile path in CutsNext is not
-                // used, so the new file is loaded only when some later step restarts the state.
                 if (!string.IsNullOrEmpty(enableSelectors[n].jumpfile))
                 {
-                    controlData.filename = enableSelectors[n].jumpfile;
+                    controlData.jumpfile = enableSelectors[n].jumpfile;
                 }
 
                 if (stage.preEvent != null)

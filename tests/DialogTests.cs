@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using CoreSystem.RootManager;
+using CoreSystem;
+using Xunit;
+
+public class DialogTests
+{
+    const string Yes = "click:CoreSystem/Dialog/Panel/Frame/yesButton", No = "click:CoreSystem/Dialog/Panel/Frame/noButton";
+
+    [Fact]
+    public void QueuedDialogsShowInTurnAndAnswerTheirCallbacks()
+    {
+        var run = new GameRun("DialogTestScene");
+        run.Do("frames:120");
+        var answers = new List<string>();
+        DialogControl.QueueDialog("first", "a", b => answers.Add("first=" + b));
+        DialogControl.QueueDialog("second", "b", b => answers.Add("second=" + b), DialogControl.Mode.Check);
+        Assert.Contains("Title: \"first\"", run.Do("frames:30", "dump"));
+        Assert.Contains("Title: \"second\"", run.Do(Yes, "frames:60", "dump"));
+        run.Do(No, "frames:60");
+        Assert.Equal(new[] { "first=True", "second=False" }, answers);
+
+        // The test screen below has its input back: its button opens the next dialog.
+        Assert.Contains("Title: \"Mode.Check\"", run.Do("click:DialogTest/Test2", "frames:30", "dump"));
+    }
+
+    [Fact]
+    public void EscapeAsksToQuitAndNoGivesTheTitleItsInputBack()
+    {
+        var run = new GameRun();
+        run.Do("frames:400");
+        Assert.DoesNotContain("Dialog/Panel", run.Do("click:CoreSystem/Dialog/Panel/Frame/noButton", "dump"));
+        Assert.Contains("Title: \"ゲームを終了しますか？\"", run.Do("key:Escape", "frames:30", "dump"));
+        Assert.DoesNotContain("Dialog/Panel/Frame/Title", run.Do(No, "frames:60", "dump"));
+        run.Do("click:Title/Menu/StartButton", "frames:120");
+        Assert.Equal("story", GameDataSaveSet.Instance.rootManagerSaveSet.currentNode.guid);
+    }
+
+    [Fact]
+    public void QuitDialogYesEndsTheProgram()
+    {
+        var run = new GameRun();
+        run.Do("frames:400", "click:Title/Menu/QuitButton", "frames:30", Yes, "frames:60");
+        Assert.True(UnityEngine.Host.QuitRequested);
+    }
+}
