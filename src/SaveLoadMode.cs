@@ -148,8 +148,8 @@ public class SaveLoadMode : CoreMonoBehaviour
         if (g != null)
         {
             FrontView fv = g.GetComponent<FrontView>();
-            // The load waits for a 10.4 s close motion here, against 0.4 s for quick load.
-            yield return StartCoroutine(fv.CloseMotion(10.4f));
+            // Waits for the front view's 0.4 s close motion, as quick load does.
+            yield return StartCoroutine(fv.CloseMotion(0.4f));
         }
 
         int count = CoreSystem.OptionSaveSet.Save.GetSaveNumber(n);

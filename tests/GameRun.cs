@@ -14,11 +14,11 @@ public sealed class GameRun
 {
     public readonly string Save;
 
-    public GameRun(string scene = null, string save = null)
+    public GameRun(string scene = null, string save = null, string assetUrl = null)
     {
         Save = save ?? Path.Combine(Path.GetTempPath(), "cs-test-" + Guid.NewGuid().ToString("N"));
         RestoreStatics();
-        Example.Program.Start(scene ?? Example.Scenes.Boot, Save, null);
+        Example.Program.Start(scene ?? Example.Scenes.Boot, Save, assetUrl);
     }
 
     // Runs steps (frames:N, click:PATH, key:KEY, dump) and returns the last dump.

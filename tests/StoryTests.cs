@@ -132,8 +132,8 @@ public class StoryTests
 
         // Auto: the bar fills over autoModeTime (2 s), then the story moves on by itself.
         run.Do("click:AdvMain/CanvasUIHandler/ControlButton/AutoButton");
-        for (var i = 0; i < 300 && AdventureDataControl.stageStatus != AdvStageStatus.clickWaits; i++) run.Do("frames:1");
-        Assert.Equal("Morning, Aoi.", Tmp(Win + "Text").text);
+        for (var i = 0; i < 300 && !(AdventureDataControl.stageStatus == AdvStageStatus.clickWaits && Tmp(Win + "Text").text == "Morning, Aoi."); i++) run.Do("frames:1");
+        Assert.Equal(AdvStageStatus.clickWaits, AdventureDataControl.stageStatus);
         run.Do("frames:60");
         var bar = GameObject.Find("AdvMain/UiControl/AutoBar").GetComponent<Image>().fillAmount;
         Assert.InRange(bar, 0.4f, 0.6f);

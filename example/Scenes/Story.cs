@@ -15,7 +15,7 @@ namespace Example
             Host.RegisterScene("AdvViews", AdvViews);
         }
 
-        static GameObject Tmp(GameObject parent, string name) => Ui(parent, name, typeof(TextMeshProUGUI));
+        static GameObject AdvText(GameObject parent, string name) => Ui(parent, name, typeof(TextMeshProUGUI));
 
         static void AdvViews()
         {
@@ -46,8 +46,8 @@ namespace Example
             var window = Ui(ui, "CanvasWindow", typeof(WindowHandler));
             var wimg = Ui(window, "windowImage", typeof(Image), typeof(CanvasGroup));
             var nameImage = Path(wimg, "NameSize/NameImage", typeof(Image));
-            Tmp(nameImage, "Name");
-            Tmp(wimg, "Text");
+            AdvText(nameImage, "Name");
+            AdvText(wimg, "Text");
             Ui(wimg, "MarkImage", typeof(Image));
             Ui(wimg, "FaceImageAuto", typeof(CanvasGroup));
             Path(window, "FaceCamera/FaceSprite", typeof(Image), typeof(MoveHandler));
@@ -59,20 +59,20 @@ namespace Example
             Set(window.GetComponent<WindowHandler>(), "_AdvImageObject", images);
             Ui(ui, "FixEffect", typeof(Image));
             Ui(ui, "AutoBar", typeof(Image));
-            Tmp(Ui(ui, "SceneJump"), "Text");
-            Tmp(Ui(ui, "SceneName"), "Text");
+            AdvText(Ui(ui, "SceneJump"), "Text");
+            AdvText(Ui(ui, "SceneName"), "Text");
 
             var select = Ui(main, "SelectHandler", typeof(Canvas), typeof(GraphicRaycaster), typeof(CanvasSelectHandler));
             var spanel = Ui(select, "Panel");
-            for (var i = 0; i < 6; i++) Tmp(Ui(spanel, "Select" + i, typeof(Image), typeof(Button)), "Text");
+            for (var i = 0; i < 6; i++) AdvText(Ui(spanel, "Select" + i, typeof(Image), typeof(Button)), "Text");
 
             var log = Ui(main, "CanvasLogControl3", typeof(Canvas), typeof(GraphicRaycaster), typeof(CanvasLogControl3));
             var lpanel = Ui(log, "Panel", typeof(Image));
             for (var i = 0; i < 5; i++)
             {
                 var line = Ui(lpanel, "Line" + i);
-                Tmp(line, "Name");
-                Tmp(line, "Text");
+                AdvText(line, "Name");
+                AdvText(line, "Text");
             }
             Button(lpanel, "CloseButton", null, "Close");
 
@@ -96,7 +96,8 @@ namespace Example
             Expander(sb, "QSaveButton", sys.OnQuickSave, "QSave");
             Expander(sb, "QLoadButton", sys.OnQuickLoad, "QLoad");
             Expander(sb, "OptionButton", sys.OnOptionShow, "Option");
-            Expander(sb, "uiInfo_bt_que", null, "?");
+            var help = Expander(sb, "uiInfo_bt_que", null, "?");
+            help.onClick.AddListener(help.gameObject.AddComponent<HelpShowHandler>().OnHelpShow);
 
             var face = new GameObject("FaceCamera", typeof(FaceCameraHandler));
             Reset(face);

@@ -12,7 +12,7 @@ namespace DataSet
         /// <summary>Unlock ident (gallery), ';'-separated scene idents, or the BGM ident.</summary>
         [DataMember]
         public string ident = string.Empty;
-        /// <summary>Thumbnail, "folder/name" or a name under extra/.</summary>
+        /// <summary>Thumbnail: "bundle/name", or a name in the extra bundle.</summary>
         [DataMember]
         public string thum = string.Empty;
         /// <summary>Display name (scene title, track name).</summary>
@@ -24,7 +24,7 @@ namespace DataSet
         /// <summary>Number of images of a gallery entry.</summary>
         [DataMember]
         public int dataCount;
-        /// <summary>Image names of a gallery entry.</summary>
+        /// <summary>Images of a gallery entry, "bundle@name".</summary>
         [DataMember]
         public List<string> data = new List<string>();
     }

@@ -812,6 +812,7 @@ namespace CoreSystem.AdvSystem
             isTextView = true;
             UiBase.windowShow(false);
             UiBase.CanvasWindow.SetTexts(stage.window);
+            UiBase.CanvasWindow.CanvasText.maxVisibleCharacters = UiBase.CanvasWindow.CanvasText.text.Length;
             if (_logSetter)
             {
                 if (options.skipModeColor)

@@ -1,0 +1,126 @@
+using CoreSystem;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MovieInfoDebugTests
+{
+    const string Panel = "CoreSystem/DebugWindow/DebugCanvasPanel/";
+
+    // The debug window's jump field, as the player types an id and ends the edit.
+    static void JumpTo(GameRun run, int id)
+    {
+        run.Do("key:F12", "frames:2");
+        var field = GameObject.Find(Panel + "NodeJump").GetComponent<InputField>();
+        field.text = id.ToString();
+        field.onEndEdit.Invoke(field.text);
+    }
+
+    [Fact]
+    public void MoviePlaysForItsLengthIsLoggedThenRoutesOn()
+    {
+        var run = new GameRun();
+        run.Do("frames:400");
+        JumpTo(run, 9);
+        var shown = run.Do("key:F12", "frames:120", "dump");
+        Assert.Contains("scenes: MoviePlay", shown);
+        Assert.Contains("movie/opening", SystemDataSet.Save.advDataControl.sceneLog);
+        // The clip is 3 s long: still playing a little before its end, back at the title after it.
+        Assert.Contains("scenes: MoviePlay", run.Do("frames:60", "dump"));
+        Assert.Contains("scenes: TitleScene", run.Do("frames:200", "dump"));
+    }
+
+    static string Probe()
+    {
+        var eng = typeof(Host).Assembly.GetType("UnityEngine.Engine");
+        var list = (System.Collections.IList)eng.GetField("coroutines", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+        var sb = new System.Text.StringBuilder("\n");
+        foreach (Coroutine c in list)
+        {
+            var f = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            var st = (System.Collections.IEnumerable)typeof(Coroutine).GetField("stack", f).GetValue(c);
+            sb.Append(typeof(Coroutine).GetField("owner", f).GetValue(c) + " wait=" + typeof(Coroutine).GetField("wait", f).GetValue(c) + " :");
+            foreach (var e in st) sb.Append(" " + e.GetType().Name);
+            sb.Append("\n");
+        }
+        return sb.ToString();
+    }
+
+    [Fact]
+    public void ClickEndsTheMovieEarly()
+    {
+        var run = new GameRun();
+        run.Do("frames:400");
+        JumpTo(run, 9);
+        // A player's click: the mouse button goes down (Input) and the click reaches the screen.
+        run.Do("key:F12", "frames:60");
+        var w = new System.IO.StreamWriter("/tmp/e1.txt"); System.Console.SetError(w);
+        Host.PressKey(KeyCode.Mouse0);
+        run.Do("click:MoviePlay/Screen", "frames:60");
+        System.IO.File.WriteAllText("/tmp/d2.txt", Host.QuitRequested + " " + Time.frameCount + " " + (CoreSystem.RootManager.RootManager.Instance != null) + " " + CoreSystem.RootManager.RootManager.Instance?.isActiveAndEnabled + " " + UnityEngine.SceneManagement.SceneManager.sceneCount + run.Do("frames:100", "dump") + Time.frameCount + Probe()); w.Flush();
+        Assert.Contains("scenes: TitleScene", run.Do("dump"));
+    }
+
+    [Fact]
+    public void PopUpsShowOneAfterTheOtherAndLogNewestFirst()
+    {
+        var run = new GameRun();
+        run.Do("frames:400");
+        InformationCutinControl.QueueInfoNow("first", "got first", nameof(InformationTextView));
+        InformationCutinControl.QueueInfoNow("second", "got second", nameof(InformationTextView));
+        var one = run.Do("frames:30", "dump");
+        Assert.Contains("Stage/InformationTextView/Text: \"first\"", one);
+        Assert.DoesNotContain("\"second\"", one);
+        var two = run.Do("frames:120", "dump");
+        Assert.Contains("Stage/InformationTextView/Text: \"second\"", two);
+        Assert.DoesNotContain("\"first\"", two);
+        Assert.DoesNotContain("InformationTextView", run.Do("frames:150", "dump"));
+        Assert.Equal(new[] { "got second", "got first" }, BaseDataSet<UserControlDataSet>.Save.activeLogControl.ActiveLog);
+        // The title takes input again.
+        Assert.Contains("scenes: ExtraCgScene", run.Do("click:Title/Menu/ExtraButton", "frames:200", "dump"));
+    }
+
+    [Fact]
+    public void ActiveLogKeepsTheNewestMaxLine()
+    {
+        var log = new ActiveLogControl(2);
+        foreach (var s in new[] { "a", "b", "c" }) log.AddActiveLog(s);
+        Assert.Equal(new[] { "c", "b" }, log.ActiveLog);
+    }
+
+    [Fact]
+    public void SideLogLinesSlideInAndTimeOut()
+    {
+        var run = new GameRun();
+        run.Do("frames:400");
+        var log = Object.FindObjectOfType<InformationLogControl>();
+        log.QueueDialog("hello");
+        log.QueueDialog("world");
+        var shown = run.Do("frames:30", "dump");
+        Assert.Contains("InformationLog/LogLines/log0/Text: \"hello\"", shown);
+        Assert.Contains("InformationLog/LogLines/log1/Text: \"world\"", shown);
+        // TimeOut is 5 s; both lines are gone after it.
+        Assert.Contains("\"hello\"", run.Do("frames:240", "dump"));
+        Assert.DoesNotContain("InformationLog/LogLines/log", run.Do("frames:120", "dump"));
+    }
+
+    [Fact]
+    public void DebugWindowTogglesShowsNodeSwitchUnlocksExtrasAndFlagViewerMarks()
+    {
+        var run = new GameRun();
+        run.Do("frames:400");
+        BaseDataSet<UserControlDataSet>.Save.Flg["found"] = 1;
+        var shown = run.Do("key:F12", "frames:2", "dump");
+        Assert.Contains(Panel + "NodeID: \"title\"", shown);
+        Assert.Contains("found=1", shown);
+        GameObject.Find(Panel + "FlagViewer/FindInput").GetComponent<InputField>().text = "found";
+        Assert.Contains("<color=red>found=1", run.Do("dump"));
+
+        run.Do("click:" + Panel + "Posision/Toggle0");
+        Assert.True(GameDatas.debugSwitch[0]);
+        Assert.DoesNotContain("DebugCanvasPanel", run.Do("key:F12", "frames:2", "dump"));
+        var extras = run.Do("click:Title/Menu/ExtraButton", "frames:200", "dump");
+        Assert.Contains("Extra/Select/item1/Image: [sprite", extras);
+        Assert.Contains("Extra/Select/item2/Image: [sprite", extras);
+    }
+}
