@@ -86,6 +86,14 @@ namespace Example
                     else Host.Click(target);
                     Host.Frame();
                     return null;
+                case "type":
+                    // type:PATH=TEXT enters text into the input field at PATH and ends the edit.
+                    int eq = arg.IndexOf('=');
+                    var field = GameObject.Find(arg.Substring(0, eq))?.GetComponent<InputField>();
+                    if (field == null) Debug.LogWarning("type: no input field " + arg);
+                    else { field.text = arg.Substring(eq + 1); field.onEndEdit.Invoke(field.text); }
+                    Host.Frame();
+                    return null;
                 case "key":
                     Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
                     Host.Frame();

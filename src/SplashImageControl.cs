@@ -8,7 +8,7 @@ using UnityStandardAssets.ImageEffects;
 /// <summary>
 /// 3枚イメージシーン
 /// </summary>
-public class SplashImageControl : ControlBase {
+public class SplashImageControl : ControlBase, IModalStartDelay {
 	[SerializeField] Image[] m_Image;
 	[SerializeField] AudioClip m_bgm;
 	[SerializeField] float m_fadein = 1.0f;

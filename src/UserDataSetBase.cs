@@ -88,7 +88,7 @@ public class UserDataSetBase<T> :BaseDataSet<T>  where T: new()
 			at.name = root.SaveName + " ";
 		}
 		if (!string.IsNullOrEmpty (root.SaveSubName)) {
-			at.name = root.SaveSubName;
+			at.name += root.SaveSubName;
 		}
 	}
 }

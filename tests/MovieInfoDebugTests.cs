@@ -25,25 +25,12 @@ public class MovieInfoDebugTests
         var shown = run.Do("key:F12", "frames:120", "dump");
         Assert.Contains("scenes: MoviePlay", shown);
         Assert.Contains("movie/opening", SystemDataSet.Save.advDataControl.sceneLog);
+        var player = CoreSystem.SoundManager.SoundManager5.Instance.videoPlayer;
+        Assert.True(player.isPlaying);
+        Assert.Equal(3.0, player.clip.length);
         // The clip is 3 s long: still playing a little before its end, back at the title after it.
         Assert.Contains("scenes: MoviePlay", run.Do("frames:60", "dump"));
         Assert.Contains("scenes: TitleScene", run.Do("frames:200", "dump"));
-    }
-
-    static string Probe()
-    {
-        var eng = typeof(Host).Assembly.GetType("UnityEngine.Engine");
-        var list = (System.Collections.IList)eng.GetField("coroutines", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-        var sb = new System.Text.StringBuilder("\n");
-        foreach (Coroutine c in list)
-        {
-            var f = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            var st = (System.Collections.IEnumerable)typeof(Coroutine).GetField("stack", f).GetValue(c);
-            sb.Append(typeof(Coroutine).GetField("owner", f).GetValue(c) + " wait=" + typeof(Coroutine).GetField("wait", f).GetValue(c) + " :");
-            foreach (var e in st) sb.Append(" " + e.GetType().Name);
-            sb.Append("\n");
-        }
-        return sb.ToString();
     }
 
     [Fact]
@@ -52,12 +39,8 @@ public class MovieInfoDebugTests
         var run = new GameRun();
         run.Do("frames:400");
         JumpTo(run, 9);
-        // A player's click: the mouse button goes down (Input) and the click reaches the screen.
-        run.Do("key:F12", "frames:60");
-        var w = new System.IO.StreamWriter("/tmp/e1.txt"); System.Console.SetError(w);
-        Host.PressKey(KeyCode.Mouse0);
-        run.Do("click:MoviePlay/Screen", "frames:60");
-        System.IO.File.WriteAllText("/tmp/d2.txt", Host.QuitRequested + " " + Time.frameCount + " " + (CoreSystem.RootManager.RootManager.Instance != null) + " " + CoreSystem.RootManager.RootManager.Instance?.isActiveAndEnabled + " " + UnityEngine.SceneManagement.SceneManager.sceneCount + run.Do("frames:100", "dump") + Time.frameCount + Probe()); w.Flush();
+        // A player's click: the button goes down (Input sees it), then the click reaches the screen on release.
+        run.Do("key:F12", "frames:60", "key:Mouse0", "click:MoviePlay/Screen", "frames:60");
         Assert.Contains("scenes: TitleScene", run.Do("dump"));
     }
 

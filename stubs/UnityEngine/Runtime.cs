@@ -91,12 +91,16 @@ namespace UnityEngine
         public static bool isEditor => false;
 
         // Calls OnApplicationQuit on every live script, then asks the host to stop (Host.QuitRequested).
+        // A Quit from inside OnApplicationQuit does nothing more.
         public static void Quit()
         {
-            if (Host.QuitRequested) return;
-            Engine.ApplicationQuit();
+            if (Host.QuitRequested || quitting) return;
+            quitting = true;
+            try { Engine.ApplicationQuit(); }
+            finally { quitting = false; }
             Host.QuitRequested = true;
         }
+        static bool quitting;
         public static void Quit(int exitCode) => Quit();
     }
 
