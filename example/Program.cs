@@ -87,11 +87,14 @@ namespace Example
                     Host.Frame();
                     return null;
                 case "type":
-                    // type:PATH=TEXT enters text into the input field at PATH and ends the edit.
+                    // type:PATH=TEXT enters text into the input field at PATH and ends the edit, or moves the slider at PATH to the value.
                     int eq = arg.IndexOf('=');
-                    var field = GameObject.Find(arg.Substring(0, eq))?.GetComponent<InputField>();
-                    if (field == null) Debug.LogWarning("type: no input field " + arg);
-                    else { field.text = arg.Substring(eq + 1); field.onEndEdit.Invoke(field.text); }
+                    var typed = GameObject.Find(arg.Substring(0, eq));
+                    var field = typed?.GetComponent<InputField>();
+                    var slider = typed?.GetComponent<Slider>();
+                    if (field != null) { field.text = arg.Substring(eq + 1); field.onEndEdit.Invoke(field.text); }
+                    else if (slider != null) slider.value = float.Parse(arg.Substring(eq + 1), System.Globalization.CultureInfo.InvariantCulture);
+                    else Debug.LogWarning("type: no input field or slider " + arg);
                     Host.Frame();
                     return null;
                 case "key":

@@ -148,15 +148,6 @@ public class OptionControl : ControlBase
         yield break;
     }
 
-    /// <summary>
-    /// The down and up buttons of a slider (buttonIndex -1 / 1) move it by a twentieth of its range.
-    /// </summary>
-    public void OnStep(ButtonEventData e)
-    {
-        var s = e.target.transform.parent.GetComponent<Slider>();
-        s.value += e.buttonIndex * (s.maxValue - s.minValue) / 20f;
-    }
-
     public void OnCloseDone(ButtonEventData e)
     {
         CoreModalControl.Instance.RestorModalUnloadScene(gameObject, "OptionScene");

@@ -27,10 +27,9 @@ public class OptionHelpTests
     public void OptionValueSurvivesRestartAndReachesStory()
     {
         var save = Path.Combine(Path.GetTempPath(), "cs-test-option-" + System.Guid.NewGuid().ToString("N"));
-        // Text speed 10 -> 0 (ten steps down) and auto time 2 -> 2.5, from the title (no way back to a title there).
-        var first = RunHost(save, new[] { "frames:400", "click:Title/Menu/OptionButton", "frames:30", "dump" }
-            .Concat(Enumerable.Repeat("click:" + Option + "TextSpeed/Down", 10))
-            .Concat(new[] { "click:" + Option + "AutoTime/Up", "click:" + Option + "Close", "frames:30", "dump" }).ToArray());
+        // Text speed 10 -> 0 and auto time 2 -> 2.5, from the title (no way back to a title there).
+        var first = RunHost(save, new[] { "frames:400", "click:Title/Menu/OptionButton", "frames:30", "dump",
+            "type:" + Option + "TextSpeed=0", "type:" + Option + "AutoTime=2.5", "click:" + Option + "Close", "frames:30", "dump" });
         Assert.Contains(Option + "TextSpeed: [slider 10]", first);
         Assert.Contains(Option + "Home: [button disabled]", first);
         Assert.StartsWith("TitleScene\n", first.Split("scenes: ").Last());

@@ -33,9 +33,9 @@ namespace Example
             var root = Canvas(null, "OptionScene", typeof(OptionControl));
             var o = root.GetComponent<OptionControl>();
             var panel = Ui(root, "Panel", typeof(Image));
-            OptionSlider(panel, "TextSpeed", 0f, 20f, o);
-            OptionSlider(panel, "AutoTime", 0f, 10f, o);
-            OptionSlider(panel, "WindowAlpha", 0f, 1f, o);
+            OptionSlider(panel, "TextSpeed", 0f, 20f);
+            OptionSlider(panel, "AutoTime", 0f, 10f);
+            OptionSlider(panel, "WindowAlpha", 0f, 1f);
             foreach (var n in new[] { "SkipUnread", "SkipColor", "SkipStopSelect", "SkipStopScene", "VoiceCut", "BackVoice", "MoveAction", "SceneJump", "QuickSaveDialog", "QuickLoadDialog", "SkipDialog" })
                 Ui(panel, n, typeof(Image), typeof(Toggle));
             Expander(panel, "Home", o.OnTitleGoback, "Title");
@@ -43,14 +43,11 @@ namespace Example
             Reset(root);
         }
 
-        // A slider with a down and an up button (buttonIndex -1 / 1) that step it.
-        static void OptionSlider(GameObject panel, string name, float min, float max, OptionControl o)
+        static void OptionSlider(GameObject panel, string name, float min, float max)
         {
             var s = Ui(panel, name, typeof(Slider));
             s.GetComponent<Slider>().minValue = min;
             s.GetComponent<Slider>().maxValue = max;
-            Expander(s, "Down", o.OnStep, "-").buttonIndex = -1;
-            Expander(s, "Up", o.OnStep, "+").buttonIndex = 1;
         }
 
         static void HelpScene()
