@@ -54,6 +54,19 @@ public class SaveLoadTests
         Assert.Contains(Win + "\"Morning, Aoi.\"", run.Do("key:F8", "frames:60", Yes, "frames:300", "dump"));
     }
 
+    // "Time to go home." (story02, after story03's call returns) jumps on to story01: the load
+    // shows that cut of that file again, and the jump is taken only on the next advance.
+    [Fact]
+    public void LoadAfterACallShowsTheSavedCutBeforeItsJump()
+    {
+        var run = Story();
+        run.Do("key:Return", "frames:150", "click:AdvMain/SelectHandler/Panel/Select1", "frames:150");
+        run.Do("key:Return", "frames:150", "key:Return", "frames:150", "key:Return", "frames:150");
+        run.Do("key:F7", "frames:60", Yes, "frames:60", "key:Return", "frames:150");
+        Assert.Contains(Win + "\"Time to go home.\"", run.Do("key:F8", "frames:60", Yes, "frames:300", "dump"));
+        Assert.Contains(Win + "\"And so the day ended.\"", run.Do("key:Return", "frames:150", "dump"));
+    }
+
     // A second run in the same save folder: the saves are listed, the page and the read log are kept.
     [Fact]
     public void SavesSystemDataAndOptionsSurviveARestart()

@@ -28,8 +28,8 @@ namespace CoreSystem.AdvSystem
     }
 
     /// <summary>
-    /// Story position of one save: current file and cut, pending jumps, the call stack and the
-    /// scene log of this play-through.
+    /// Story position of one save: current file and cut, the call stack and the scene log of this
+    /// play-through. Pending jumps are not saved: showing the saved cut again sets them.
     /// </summary>
     [Serializable]
     [DataContract]
@@ -37,9 +37,9 @@ namespace CoreSystem.AdvSystem
     {
         [DataMember] public string filename = string.Empty;
         /// <summary>File to switch to; CutsNext empties it once the switch is made.</summary>
-        [DataMember] public string jumpfile = string.Empty;
+        public string jumpfile = string.Empty;
         /// <summary>Label to seek; "scene" keeps the loaded file, "QUIT" ends the story.</summary>
-        [DataMember] public string jumplabel = string.Empty;
+        public string jumplabel = string.Empty;
         [DataMember] public int indexNum;
         [DataMember] public int indexMax;
         [DataMember] public bool IsCall;

@@ -49,12 +49,12 @@ namespace CoreSystem.RootManager
             CoreSystem.AdvSystem.AdvDataControlUser controlData = GameDataSaveSet.Instance.advDataControlUser;
             UnityEngine.Debug.Log("controlData.jumpfile= " + controlData.jumpfile);
             UnityEngine.Debug.Log("controlData.jumplabel= " + controlData.jumplabel);
-            // Option 0 replaces the script file and option 1 the jump label; a missing or empty
-            // entry keeps the saved value. When _option is null or empty, none of this runs,
-            // including the isLoaded copy and the index reset.
+            // Option 0 replaces the script file when no save was loaded and option 1 the jump label;
+            // a missing or empty entry keeps the saved value. When _option is null or empty, none of
+            // this runs, including the isLoaded copy and the index reset.
             if ((this._option != null) && (this._option.Length > 0))
             {
-                if (!string.IsNullOrEmpty(this._option[0]))
+                if (!string.IsNullOrEmpty(this._option[0]) && !GameDatas.isLoaded)
                 {
                     controlData.filename = this._option[0];
                 }
