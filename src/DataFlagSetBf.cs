@@ -99,7 +99,7 @@ public class DataFlagSetBf{
 
 	private object ToObjectValues(string str)
 	{
-		string[] split = str.Split (token);
+		string[] split = str.Split (token, 2);
 		switch(split[0])
 		{
 		default:return ((split[1]));

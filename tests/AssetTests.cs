@@ -82,7 +82,7 @@ public class AssetTests
     [Fact]
     public void AssetUrlBringsBundlesThatAreNotLocalOverHttp()
     {
-        using var server = new BundleServer(new Dictionary<string, byte[]> { ["/remote/pack"] = Bundle("pic") });
+        using var server = new BundleServer(new Dictionary<string, byte[]> { ["/remote/pack"] = Bundle("pic"), ["/remote/scene"] = Bundle("s") });
         new GameRun(assetUrl: server.Url).Do("frames:60");
         var rec = Get("Remote/Pack@pic.png");
         Assert.True(rec.isSuccess, rec.message);
@@ -91,7 +91,16 @@ public class AssetTests
         var missing = Get("remote/none@x");
         Assert.True(missing.isDone);
         Assert.False(missing.isSuccess);
-        lock (server.Asked) Assert.Equal(new[] { "/remote/pack", "/remote/none" }, server.Asked);
+        var scene = AssetLoad.GetAssetBundleReceiverScene("remote/scene");
+        var www = new AssetBundleReceiver("remote/scene", "", "");
+        var load = UnityEngine.Object.FindObjectOfType<AssetLoad>();
+        load.StartCoroutine(load.AssetLoadeStreamingAssets(www, true, true));
+        var noScene = AssetLoad.GetAssetBundleReceiverScene("remote/none");
+        for (int i = 0; i < 10 && !(scene.isDone && www.isDone && noScene.isDone); i++) Host.Frame();
+        Assert.All(new[] { scene, www }, r => Assert.True(r.isDone && r.isSuccess, r.message));
+        Assert.True(noScene.isDone);
+        Assert.False(noScene.isSuccess);
+        lock (server.Asked) Assert.Equal(new[] { "/remote/pack", "/remote/none", "/remote/scene" }, server.Asked.Distinct());
     }
 
     [Fact]

@@ -35,12 +35,12 @@ public class ParseTests
     public void FlagSetsKeepValueTypesThroughCopiesAndSaves()
     {
         var f = new DataFlagSet();
-        f["b"] = true; f["i"] = 42; f["f"] = 1.5f; f["d"] = 2.25; f["s"] = "text";
+        f["b"] = true; f["i"] = 42; f["f"] = 1.5f; f["d"] = 2.25; f["s"] = "wow!";
         Assert.Equal(true, f["b"]);
         Assert.Equal(42, f["i"]);
         Assert.Equal(1.5f, f["f"]);
         Assert.Equal(2.25, f["d"]);
-        Assert.Equal("text", f["s"]);
+        Assert.Equal("wow!", f["s"]);
         Assert.Equal(7, f.GetValue("none", 7));
         f.CreateFlg("none", 1);
         f.ContainsKeyValue("none", 1);
@@ -54,6 +54,7 @@ public class ParseTests
         var saved = BinaryLoad.JsonToObject<DataFlagSet>(BinaryLoad.ObjectToJson(f, false));
         Assert.Equal(f.ToDictionary(), saved.ToDictionary());
         Assert.IsType<float>(saved["f"]);
+        Assert.Equal("wow!", saved["s"]);
         var into = new Dictionary<string, object> { { "i", "old" } };
         f.ToObjectCopy(into);
         Assert.Equal(43, into["i"]);
@@ -61,11 +62,11 @@ public class ParseTests
         var bf = new DataFlagSetBf();
         bf["b"] = false; bf["i"] = -3; bf["d"] = 0.5;
         var more = new DataFlagSetBf();
-        more["s"] = "hi";
+        more["s"] = "hi!";
         bf.AddFlag(more);
         Assert.Equal(false, bf["b"]);
         Assert.Equal(-3, bf.GetValue("i", 0));
         Assert.IsType<double>(bf["d"]);
-        Assert.Equal("hi", bf["s"]);
+        Assert.Equal("hi!", BinaryLoad.JsonToObject<DataFlagSetBf>(BinaryLoad.ObjectToJson(bf, false))["s"]);
     }
 }

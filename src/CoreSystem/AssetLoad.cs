@@ -354,7 +354,7 @@ namespace CoreSystem {
                           {
                             if (!bd)
                                 assetDB[callback.bundle] = dl.assetBundle;
-                            callback.message = "LoadAssetBundle.download= " + callback.bundle+" -> "+assetDB[callback.bundle];
+                            callback.message = "LoadAssetBundle.download= " + callback.bundle+" -> "+path;
                           }
                           else
                           {
@@ -377,7 +377,7 @@ namespace CoreSystem {
                             {
                                 if (!bd)
                                     assetDB[callback.bundle] = DownloadHandlerAssetBundle.GetContent(dl);
-                                callback.message = "LoadAssetBundle.download= " + callback.bundle+" -> "+assetDB[callback.bundle];
+                                callback.message = "LoadAssetBundle.download= " + callback.bundle+" -> "+path;
                             }
                             else
                             {
