@@ -139,4 +139,14 @@ public class StoryTests
         Assert.InRange(bar, 0.4f, 0.6f);
         Assert.Contains(Sel + "Select1/Text: \"To the library\"", run.Do("frames:90", "dump"));
     }
+
+    // A click on the message area brings the hidden window back; the story then takes input again.
+    [Fact]
+    public void ClickAfterHiddenWindowStillAdvances()
+    {
+        var run = Start();
+        run.Do("key:Space", "frames:5", "click:AdvMain/CanvasUIHandler/MessageArea", "frames:5");
+        Assert.True(GameObject.Find(Win.TrimEnd('/')).activeSelf);
+        Assert.Contains(Win + "Text: \"Morning, Aoi.\"", Next(run));
+    }
 }

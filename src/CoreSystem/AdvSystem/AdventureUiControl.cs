@@ -160,7 +160,7 @@ namespace CoreSystem.AdvSystem
 
         /// <summary>
         /// Whether a click advances the text: only while waiting for a click. A click while the
-        /// player has hidden the window brings it back instead.
+        /// player has hidden the window brings it back instead, and gives input back.
         /// </summary>
         public bool GetClickButton()
         {
@@ -168,6 +168,7 @@ namespace CoreSystem.AdvSystem
             {
                 _userHidden = false;
                 ApplyWindow(false);
+                CoreModalControl.Instance.SetLock(true);
                 return false;
             }
             return _wait == WaitState.text;
