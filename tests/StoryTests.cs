@@ -10,6 +10,7 @@ public class StoryTests
 {
     const string Win = "AdvMain/UiControl/CanvasWindow/windowImage/";
     const string Sel = "AdvMain/SelectHandler/Panel/";
+    const string Log = "AdvMain/CanvasLogControl3/Panel/";
 
     static AdventureDataModel Model => GameObject.Find("AdvMain/AdvPlayer").GetComponent<AdventureDataModel>();
     static TMPro.TextMeshProUGUI Tmp(string path) => GameObject.Find(path).GetComponent<TMPro.TextMeshProUGUI>();
@@ -148,5 +149,19 @@ public class StoryTests
         run.Do("key:Space", "frames:5", "click:AdvMain/CanvasUIHandler/MessageArea", "frames:5");
         Assert.True(GameObject.Find(Win.TrimEnd('/')).activeSelf);
         Assert.Contains(Win + "Text: \"Morning, Aoi.\"", Next(run));
+    }
+
+    // The choice panel's log button shows the lines so far; closing the log gives the choice back.
+    [Fact]
+    public void BackLogAtChoice()
+    {
+        var run = Start();
+        Next(run); Next(run);
+        var d = run.Do("click:" + Sel + "LogButton", "frames:10", "dump");
+        Assert.Contains(Log + "Line0/Name: \"Aoi\"", d);
+        Assert.Contains(Log + "Line1/Name: \"Ren\"", d);
+        Assert.Contains(Log + "Line1/Text: \"Morning, Aoi.\"", d);
+        run.Do("click:" + Log + "CloseButton", "frames:10");
+        Assert.Contains("\"The park it is.\"", Next(run, "click:" + Sel + "Select0"));
     }
 }

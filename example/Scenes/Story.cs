@@ -81,6 +81,7 @@ namespace Example
             var sys = buttons.GetComponent<SystemButtonHandler>();
             Set(sys, "_control", control);
             Set(sys, "_ui", ui.GetComponent<AdventureUiControl>());
+            Expander(spanel, "LogButton", sys.OnLogShowSelect, "Log");
             var area = Expander(buttons, "MessageArea", sys.OnClick);
             area.gameObject.AddComponent<AdvInputControl>();
             Set(ui.GetComponent<AdventureUiControl>(), "_pageButton", area.gameObject);
