@@ -18,6 +18,10 @@ public class OptionControl : ControlBase
     private Slider _autoTime;
     [SerializeField, SetComponent("Panel/WindowAlpha")]
     private Slider _windowAlpha;
+    [SerializeField, SetComponent("Panel/SceneSkipS")]
+    private Slider _sceneSkipS;
+    [SerializeField, SetComponent("Panel/SceneSkipH")]
+    private Slider _sceneSkipH;
 
     [SerializeField, SetComponent("Panel/SkipUnread")]
     private Toggle _skipUnread;
@@ -81,6 +85,8 @@ public class OptionControl : ControlBase
         _textSpeed.onValueChanged.AddListener(v => adv.textSpeeds = v);
         _autoTime.onValueChanged.AddListener(v => adv.autoModeTime = v);
         _windowAlpha.onValueChanged.AddListener(v => adv.windowAlpha = v);
+        _sceneSkipS.onValueChanged.AddListener(v => adv.sceneSkipS = (int)v);
+        _sceneSkipH.onValueChanged.AddListener(v => adv.sceneSkipH = (int)v);
 
         SetToggle(_skipUnread, b => adv.skipModeType = b);
         SetToggle(_skipColor, b => adv.skipModeColor = b);
@@ -106,6 +112,8 @@ public class OptionControl : ControlBase
         _textSpeed.value = adv.textSpeeds;
         _autoTime.value = adv.autoModeTime;
         _windowAlpha.value = adv.windowAlpha;
+        _sceneSkipS.value = adv.sceneSkipS;
+        _sceneSkipH.value = adv.sceneSkipH;
 
         _skipUnread.isOn = adv.skipModeType;
         _skipColor.isOn = adv.skipModeColor;

@@ -11,6 +11,8 @@ public class StoryTests
     const string Win = "AdvMain/UiControl/CanvasWindow/windowImage/";
     const string Sel = "AdvMain/SelectHandler/Panel/";
     const string Log = "AdvMain/CanvasLogControl3/Panel/";
+    const string Ask = "CoreSystem/Dialog/Panel/Frame/Title: \"シーンジャンプしますか？\"";
+    const string Yes = "click:CoreSystem/Dialog/Panel/Frame/yesButton";
 
     static AdventureDataModel Model => GameObject.Find("AdvMain/AdvPlayer").GetComponent<AdventureDataModel>();
     static TMPro.TextMeshProUGUI Tmp(string path) => GameObject.Find(path).GetComponent<TMPro.TextMeshProUGUI>();
@@ -64,11 +66,16 @@ public class StoryTests
 
     // The second answer jumps to story02 (label library), whose file event sets the flag; story02
     // calls story03, which returns; story01's pre-event then tests the flag and picks library_end.
+    // Scene jump: at 0 Jump does nothing; set to 1 in the options it asks, then passes the library
+    // scene (S_01) only in a play after the one that saw it.
     [Fact]
-    public void FileJumpCallReturnAndFlagEvents()
+    public void FileJumpCallReturnFlagEventsAndSceneJump()
     {
         var run = Start();
-        Next(run); Next(run);
+        Assert.DoesNotContain(Ask, run.Do("key:Tab", "frames:30", "dump"));
+        run.Do("click:AdvMain/CanvasUIHandler/SystemButton/OptionButton", "frames:30", "type:OptionScene/Panel/SceneSkipS=1", "click:OptionScene/Panel/Close", "frames:30");
+        Assert.Contains(Ask, run.Do("key:Tab", "frames:30", "dump"));
+        Next(run, Yes); Next(run);
         var d = Next(run, "click:" + Sel + "Select1");
         Assert.Contains(Win + "Text: \"The library is quiet.\"", d);
         Assert.Contains("AdvMain/BackStageHandler/bg0: [sprite cg_library]", d);
@@ -83,6 +90,10 @@ public class StoryTests
         Assert.Contains("scenes: TitleScene", run.Do("key:Return", "frames:250", "dump"));
         Assert.True(SystemDataSet.Save.advDataControl.CheckImageLog("cg_library"));
         Assert.True(SystemDataSet.Save.advDataControl.CheckBgmLog("daylight"));
+
+        run.Do("click:Title/Menu/StartButton", "frames:200", "key:Tab", "frames:30", Yes, "frames:150");
+        Next(run);
+        Assert.Contains(Win + "Text: \"And so the day ended.\"", Next(run, "click:" + Sel + "Select1"));
     }
 
     [Fact]

@@ -36,6 +36,8 @@ namespace Example
             OptionSlider(panel, "TextSpeed", 0f, 20f);
             OptionSlider(panel, "AutoTime", 0f, 10f);
             OptionSlider(panel, "WindowAlpha", 0f, 1f);
+            OptionSlider(panel, "SceneSkipS", 0f, 2f);
+            OptionSlider(panel, "SceneSkipH", 0f, 2f);
             foreach (var n in new[] { "SkipUnread", "SkipColor", "SkipStopSelect", "SkipStopScene", "VoiceCut", "BackVoice", "MoveAction", "SceneJump", "QuickSaveDialog", "QuickLoadDialog", "SkipDialog" })
                 Ui(panel, n, typeof(Image), typeof(Toggle));
             Expander(panel, "Home", o.OnTitleGoback, "Title");
