@@ -71,8 +71,8 @@ public class ExtraEventHandler : CoreMonoBehaviour
         GetCount(_datas);
 
         _pages.SetInitPages(_datas.Count, nowCount, maxCount, UpdateLists);
-        // Page is static, so it should stay below the page count of the loaded data set.
-        _itemList = GetLists(ExtraControl.Page);
+        _pages.SetPages(ExtraMainControl.Pages[_mode]);
+        _itemList = GetLists(ExtraMainControl.Pages[_mode]);
         _lists.SetData(_itemList);
 
         _pages.gameObject.SetActive(true);
@@ -95,8 +95,8 @@ public class ExtraEventHandler : CoreMonoBehaviour
 
     public void UpdateLists(int n)
     {
-        ExtraControl.Page = n;
-        _itemList = GetLists(ExtraControl.Page);
+        ExtraMainControl.Pages[_mode] = n;
+        _itemList = GetLists(ExtraMainControl.Pages[_mode]);
         _lists.SetData(_itemList);
     }
 

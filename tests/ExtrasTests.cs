@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using CoreSystem;
 using UnityEngine;
 using Xunit;
@@ -81,6 +83,32 @@ public class ExtrasTests
         Assert.Contains("Extra/par: \"77%\"", shown);
         Assert.Contains("Extra/Pages/Button1: [button disabled]", run.Do("click:Extra/Pages/Button1", "dump"));
         Assert.Equal(1, asked);
+    }
+
+    // With 40 entries (2 CG pages) each tab keeps its own page, the All tab shows its page 1, and leaving for
+    // the title starts the gallery again at page 1.
+    [Fact]
+    public void EachTabKeepsItsPageUntilTheTitle()
+    {
+        var run = new GameRun();
+        string from = Path.Combine(Application.dataPath, "Resources"), res = Path.Combine(run.Save, "Resources");
+        Directory.CreateDirectory(Path.Combine(res, "dataset"));
+        foreach (var f in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) File.Copy(f, Path.Combine(res, Path.GetRelativePath(from, f)));
+        const string open = "{\"ident\":\"open\",\"thum\":\"extraimage/open_s\",\"dataCount\":1,\"data\":[\"extraimage@open\"]}";
+        File.WriteAllText(Path.Combine(res, "dataset", "LDExtraDataSet0.json"), "[" + string.Join(",", Enumerable.Repeat(open, 40)) + "]");
+        Host.SetFolders(res, Application.streamingAssetsPath, run.Save);
+
+        run.Do("frames:400", "click:Title/Menu/ExtraButton", "frames:120", "click:Extra/Pages/Button1", "frames:30");
+        var all = run.Do("click:Extra/Tabs/button1", "frames:120", "dump");
+        Assert.Contains("Extra/Pages/Button0: [button disabled]", all);
+        Assert.Contains("Extra/Select/item0/Image: [sprite open_s]", all);
+        var cg = run.Do("click:Extra/Tabs/button0", "frames:120", "dump");
+        Assert.Contains("Extra/Pages/Button1: [button disabled]", cg);
+        Assert.Contains("Extra/Select/item3/Image", cg);
+        Assert.DoesNotContain("Extra/Select/item4/Image", cg);
+        var again = run.Do("click:Extra/Tabs/ReturnButton", "frames:200", "click:Title/Menu/ExtraButton", "frames:120", "dump");
+        Assert.Contains("Extra/Pages/Button0: [button disabled]", again);
+        Assert.Contains("Extra/Select/item35/Image", again);
     }
 
     // J13: only heard tracks play; the slider follows, pause holds it, play resumes from it; the same track's
