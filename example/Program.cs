@@ -81,7 +81,10 @@ namespace Example
                     Host.Frames(int.Parse(arg));
                     return null;
                 case "click":
+                    // A left click: the button goes down for a frame (Input sees it), then the click reaches the object on release.
                     var target = GameObject.Find(arg);
+                    Host.PressKey(KeyCode.Mouse0);
+                    Host.Frame();
                     if (target == null) Debug.LogWarning("click: no active object " + arg);
                     else Host.Click(target);
                     Host.Frame();
@@ -92,9 +95,14 @@ namespace Example
                     var typed = GameObject.Find(arg.Substring(0, eq));
                     var field = typed?.GetComponent<InputField>();
                     var slider = typed?.GetComponent<Slider>();
-                    if (field != null) { field.text = arg.Substring(eq + 1); field.onEndEdit.Invoke(field.text); }
-                    else if (slider != null) slider.value = float.Parse(arg.Substring(eq + 1), System.Globalization.CultureInfo.InvariantCulture);
-                    else Debug.LogWarning("type: no input field or slider " + arg);
+                    // A handler's exception is logged and the game goes on, as the event system does for a click.
+                    try
+                    {
+                        if (field != null) { field.text = arg.Substring(eq + 1); field.onEndEdit.Invoke(field.text); }
+                        else if (slider != null) slider.value = float.Parse(arg.Substring(eq + 1), System.Globalization.CultureInfo.InvariantCulture);
+                        else Debug.LogWarning("type: no input field or slider " + arg);
+                    }
+                    catch (Exception e) { Debug.LogException(e); }
                     Host.Frame();
                     return null;
                 case "key":

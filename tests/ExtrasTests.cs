@@ -126,8 +126,8 @@ public class ExtrasTests
         Assert.Equal(0, bgm.played);
         run.Do(track + "1", "frames:60");
         Assert.Equal(1, bgm.played);
-        Assert.Contains("[slider 0.24]", run.Do("click:ExtraBgm/Panel/BgmMode/Pages/PauseButton", "frames:30", "dump"));
-        Assert.Contains("[slider 0.37]", run.Do("click:ExtraBgm/Panel/BgmMode/Pages/PlayButton", "frames:30", "dump"));
+        Assert.Contains("[slider 0.25]", run.Do("click:ExtraBgm/Panel/BgmMode/Pages/PauseButton", "frames:30", "dump"));
+        Assert.Contains("[slider 0.38]", run.Do("click:ExtraBgm/Panel/BgmMode/Pages/PlayButton", "frames:30", "dump"));
         run.Do(track + "1");
         Assert.Equal(0, bgm.played);
         Assert.Contains("PlayTrackText: \"Daylight\"", run.Do(track + "1", "frames:60", "dump"));

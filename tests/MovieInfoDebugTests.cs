@@ -39,8 +39,7 @@ public class MovieInfoDebugTests
         var run = new GameRun();
         run.Do("frames:400");
         JumpTo(run, 9);
-        // A player's click: the button goes down (Input sees it), then the click reaches the screen on release.
-        run.Do("key:F12", "frames:60", "key:Mouse0", "click:MoviePlay/Screen", "frames:60");
+        run.Do("key:F12", "frames:60", "click:MoviePlay/Screen", "frames:60");
         Assert.Contains("scenes: TitleScene", run.Do("dump"));
     }
 
