@@ -43,6 +43,17 @@ public class MovieInfoDebugTests
         Assert.Contains("scenes: TitleScene", run.Do("dump"));
     }
 
+    // J17: from the title the panel jumps by a typed route name, Next takes the node's next route, a button
+    // named after a node id jumps to that node.
+    [Fact]
+    public void DebugWindowJumpsByNameNextAndId()
+    {
+        var run = new GameRun();
+        Assert.Contains("scenes: ExtraCgScene", run.Do("frames:400", "key:F12", "frames:2", "type:" + Panel + "NodeJumpName=extra", "frames:200", "dump"));
+        Assert.Contains("scenes: TitleScene", run.Do("click:" + Panel + "Next", "frames:300", "dump"));
+        Assert.Contains("scenes: MoviePlay", run.Do("click:" + Panel + "9", "frames:120", "dump"));
+    }
+
     [Fact]
     public void PopUpsShowOneAfterTheOtherAndLogNewestFirst()
     {

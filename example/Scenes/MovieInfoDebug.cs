@@ -45,6 +45,12 @@ namespace Example
             var jump = Ui(panel, "NodeJump", typeof(InputField)).GetComponent<InputField>();
             jump.onEndEdit.AddListener(d.OnJumpId);
             Set(d, "_NodeJump", jump);
+            // Jumps by route name: Next, Jump, the typed name, and buttons named after a route (tutorial) and a node id (9).
+            Button(panel, "Next", d.OnNext, "Next");
+            Button(panel, "Jump", d.OnJump, "Jump");
+            Ui(panel, "NodeJumpName", typeof(InputField)).GetComponent<InputField>().onEndEdit.AddListener(d.OnJump);
+            Button(panel, "tutorial", d.OnJumpNext, "tutorial");
+            Button(panel, "9", d.OnJumpName, "9");
             var level = Ui(panel, "debugLevel", typeof(Dropdown)).GetComponent<Dropdown>();
             for (int i = 0; i < 4; i++) level.options.Add(new Dropdown.OptionData(i.ToString()));
             level.onValueChanged.AddListener(d.SetDebugLevel);
