@@ -12,6 +12,11 @@ using DataSet;
 
 public class ExtraControl : ControlBase, IModalStartDelay
 {
+    /// <summary>
+    /// Static, so the chosen page survives leaving and reopening the screen.
+    /// </summary>
+    public static int Page = 0;
+
     private LDExtraDataSet _datas;
 
     [SerializeField, SetComponent("this")]
