@@ -192,14 +192,6 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in tweens.ToArray())
-                if (t.active && Matches(t, targetOrId)) { Kill(t, complete); n++; }
-            return n;
-        }
-
         public static int KillAll(bool complete = false)
         {
             var all = tweens.ToArray();
@@ -211,20 +203,13 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static T Play<T>(this T t) where T : Tween { if (t.active) t.playing = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
         public static void Kill(this Tween t, bool complete = false) { DOTween.Kill(t, complete); }
-        public static void Complete(this Tween t) { DOTween.Complete(t, false); }
-        public static void Complete(this Tween t, bool withCallbacks) { DOTween.Complete(t, withCallbacks); }
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t.active && t.playing && !t.complete; }
-        public static bool IsComplete(this Tween t) { return t.complete; }
     }
 
     public static class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease == Ease.Unset ? DOTween.defaultEaseType : ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static Sequence Append(this Sequence s, Tween t) { s.Add(t); return s; }
         public static Sequence AppendInterval(this Sequence s, float interval) { s.AddInterval(interval); return s; }
@@ -257,7 +242,6 @@ namespace DG.Tweening
         }
 
         public static int DOComplete(this Component target, bool withCallbacks = false) { return DOTween.Complete(target, withCallbacks); }
-        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
     }
 
     public static class ShortcutExtensions46

@@ -49,7 +49,6 @@ namespace UnityEngine
         public static void PressKey(KeyCode k) => Input.Press(k);
         public static void HoldKey(KeyCode k, bool held) => Input.Hold(k, held);
         public static void MouseButton(int b, bool held) => Input.Hold(KeyCode.Mouse0 + b, held);
-        public static void Scroll(Vector2 d) => Input.AddScroll(d);
 
         // A click through the event system (raycaster, CanvasGroup and EventSystem state decide if it lands); true if delivered.
         public static bool Click(GameObject target, int button = 0) => EventSystems.EventSystem.HostClick(target, button);

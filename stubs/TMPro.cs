@@ -12,7 +12,6 @@ namespace TMPro
         public virtual string text { get { return m_text; } set { m_text = value; } }
         public float fontSize { get { return m_fontSize; } set { m_fontSize = value; } }
         public int maxVisibleCharacters { get { return m_maxVisibleCharacters; } set { m_maxVisibleCharacters = value; } }
-        public void SetText(string sourceText) { text = sourceText; }
     }
 
     public class TextMeshProUGUI : TMP_Text { }

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class TextureScale
 {
-    public static void Point(Texture2D tex, int newWidth, int newHeight) => Scale(tex, newWidth, newHeight, false);
     public static void Bilinear(Texture2D tex, int newWidth, int newHeight) => Scale(tex, newWidth, newHeight, true);
 
     static void Scale(Texture2D tex, int newWidth, int newHeight, bool bilinear)

@@ -17,11 +17,7 @@ namespace UnityEngine.EventSystems
         public static EventSystem current { get { return s_Current; } set { s_Current = value; } }
 
         public bool sendNavigationEvents { get; set; } = true;
-        public int pixelDragThreshold { get; set; } = 10;
-        public GameObject firstSelectedGameObject { get; set; }
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-        public bool alreadySelecting { get { return m_SelectionGuard; } }
-        public BaseInputModule currentInputModule { get { return m_CurrentInputModule; } }
 
         protected override void OnEnable()
         {

@@ -11,6 +11,5 @@ namespace UnityEngine.EventSystems
         protected virtual void Reset() { }
 
         public virtual bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return this == null; }
     }
 }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public sealed class Canvas : Behaviour
     {
-        public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
     }
 

@@ -3,10 +3,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class GraphicRaycaster : UIBehaviour
-    {
-        public bool ignoreReversedGraphics { get; set; } = true;
-    }
+    public class GraphicRaycaster : UIBehaviour { }
 
     public class CanvasScaler : UIBehaviour
     {
@@ -16,7 +13,5 @@ namespace UnityEngine.UI
         public ScaleMode uiScaleMode { get; set; } = ScaleMode.ConstantPixelSize;
         public Vector2 referenceResolution { get; set; } = new Vector2(800, 600);
         public ScreenMatchMode screenMatchMode { get; set; } = ScreenMatchMode.MatchWidthOrHeight;
-        public float matchWidthOrHeight { get; set; }
-        public float scaleFactor { get; set; } = 1f;
     }
 }

@@ -7,9 +7,6 @@ namespace UnityEngine.UI
 {
     public struct SpriteState
     {
-        public Sprite highlightedSprite { get; set; }
-        public Sprite pressedSprite { get; set; }
-        public Sprite selectedSprite { get; set; }
         public Sprite disabledSprite { get; set; }
     }
 
@@ -77,12 +74,6 @@ namespace UnityEngine.UI
         }
 
         public virtual bool IsInteractable() { return m_Interactable && GroupsAllowInteraction(); }
-
-        public virtual void Select()
-        {
-            if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
-            EventSystem.current.SetSelectedGameObject(gameObject);
-        }
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {

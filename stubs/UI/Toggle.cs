@@ -19,8 +19,6 @@ namespace UnityEngine.UI
         public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
         public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 
-        public ToggleGroup group { get { return m_Group; } set { SetToggleGroup(value, true); } }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -114,18 +112,5 @@ namespace UnityEngine.UI
         public void RegisterToggle(Toggle toggle) { if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle); }
         public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
         public bool AnyTogglesOn() { return m_Toggles.Exists(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.FindAll(t => t.isOn); }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray())
-            {
-                if (sendCallback) t.isOn = false;
-                else t.SetIsOnWithoutNotify(false);
-            }
-            allowSwitchOff = old;
-        }
     }
 }

@@ -1,8 +1,7 @@
-// Stand-in for Unity's UnityEngine.UI value controls (Slider, InputField, Dropdown, Scrollbar, ScrollRect): hold a value, raise onValueChanged on change.
+// Stand-in for Unity's UnityEngine.UI value controls (Slider, InputField, Dropdown): hold a value, raise onValueChanged on change.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -27,14 +26,6 @@ namespace UnityEngine.UI
             get { return wholeNumbers ? (float)Math.Round(m_Value) : m_Value; }
             set { Set(value, true); }
         }
-
-        public float normalizedValue
-        {
-            get { return m_MaxValue == m_MinValue ? 0f : (value - m_MinValue) / (m_MaxValue - m_MinValue); }
-            set { this.value = m_MinValue + (m_MaxValue - m_MinValue) * Math.Clamp(value, 0f, 1f); }
-        }
-
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
 
         float ClampValue(float input)
         {
@@ -66,7 +57,6 @@ namespace UnityEngine.UI
         public int characterLimit { get; set; }
 
         public string text { get { return m_Text; } set { SetText(value, true); } }
-        public void SetTextWithoutNotify(string input) { SetText(input, false); }
 
         void SetText(string value, bool sendCallback)
         {
@@ -90,7 +80,6 @@ namespace UnityEngine.UI
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
             public string text { get; set; }
-            public Sprite image { get; set; }
         }
 
         int m_Value;
@@ -101,7 +90,6 @@ namespace UnityEngine.UI
 
         // As in Unity, the value is kept within the options and does not change while there are none.
         public int value { get { return m_Value; } set { Set(value, true); } }
-        public void SetValueWithoutNotify(int input) { Set(input, false); }
 
         void Set(int input, bool sendCallback)
         {
@@ -114,64 +102,6 @@ namespace UnityEngine.UI
         public void RefreshShownValue()
         {
             if (captionText != null) captionText.text = m_Value >= 0 && m_Value < options.Count ? options[m_Value].text ?? "" : "";
-        }
-
-        public void AddOptions(List<string> optionList)
-        {
-            foreach (var s in optionList) options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
-        }
-    }
-
-    public class Scrollbar : Selectable
-    {
-        [Serializable]
-        public class ScrollEvent : UnityEvent<float> { }
-
-        float m_Value;
-        float m_Size = 0.2f;
-
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-        public float value { get { return m_Value; } set { Set(value, true); } }
-        public float size { get { return m_Size; } set { m_Size = Math.Clamp(value, 0f, 1f); } }
-        public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
-
-        void Set(float input, bool sendCallback)
-        {
-            float v = Math.Clamp(input, 0f, 1f);
-            if (m_Value == v) return;
-            m_Value = v;
-            if (sendCallback) onValueChanged.Invoke(v);
-        }
-    }
-
-    public class ScrollRect : UIBehaviour
-    {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-
-        float m_Horizontal;
-        float m_Vertical = 1f;
-
-        public RectTransform content { get; set; }
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-        public Vector2 normalizedPosition { get { return new Vector2(m_Horizontal, m_Vertical); } set { Set(value.x, value.y); } }
-        public float horizontalNormalizedPosition { get { return m_Horizontal; } set { Set(value, m_Vertical); } }
-        public float verticalNormalizedPosition { get { return m_Vertical; } set { Set(m_Horizontal, value); } }
-
-        void Set(float h, float v)
-        {
-            if (m_Horizontal == h && m_Vertical == v) return;
-            m_Horizontal = h;
-            m_Vertical = v;
-            onValueChanged.Invoke(normalizedPosition);
         }
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public float length { get; set; }
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
     }
 
     public sealed class AnimationState
@@ -22,9 +21,7 @@ namespace UnityEngine
         public float length => clip != null ? clip.length : 0f;
         public float speed { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
-        public bool enabled => started >= 0;
         public float time => started < 0 ? 0f : (float)(Time.timeNow - started) * speed;
-        public float normalizedTime => length > 0 ? time / length : 0f;
         internal bool Running => started >= 0 && (wrapMode == WrapMode.Loop || clip?.wrapMode == WrapMode.Loop || time < length);
     }
 
@@ -35,7 +32,6 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationClip clip { get; set; }
-        public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
 
         AnimationState State(string name)
@@ -46,14 +42,10 @@ namespace UnityEngine
         }
 
         public AnimationState this[string name] => State(name);
-        public void AddClip(AnimationClip clip, string newName) { clips[newName] = clip; }
-        public void RemoveClip(string clipName) { clips.Remove(clipName); states.Remove(clipName); }
-        public int GetClipCount() => clips.Count;
 
         public bool isPlaying { get { foreach (var n in clips.Keys) if (IsPlaying(n)) return true; return false; } }
         public bool IsPlaying(string name) => isActiveAndEnabled && states.TryGetValue(name, out var s) && clips.ContainsKey(name) && s.Running;
 
-        public bool Play() => clip != null && Play(clip.name);
         public bool Play(string animation)
         {
             if (clip != null && animation == clip.name && !clips.ContainsKey(animation)) clips[animation] = clip;
@@ -65,7 +57,6 @@ namespace UnityEngine
         }
 
         public void Stop() { foreach (var s in states.Values) s.started = -1; }
-        public void Stop(string name) { if (states.TryGetValue(name, out var s)) s.started = -1; }
 
         public IEnumerator GetEnumerator() { foreach (var n in clips.Keys) yield return State(n); }
     }

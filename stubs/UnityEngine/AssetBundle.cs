@@ -48,11 +48,6 @@ namespace UnityEngine
             return req;
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) => FromBytes("memory", binary);
-
-        public string[] GetAllAssetNames() => entries.Keys.Select(k => k.ToLowerInvariant()).ToArray();
-        public bool Contains(string name) => Entries(name).Any();
-
         // Entries matched by file name without extension, or by full path with or without extension; case-insensitive.
         IEnumerable<string> Entries(string name) =>
             entries.Keys.Where(k => Path.GetFileNameWithoutExtension(k).Equals(name, StringComparison.OrdinalIgnoreCase)
@@ -60,7 +55,6 @@ namespace UnityEngine
                 || k.Substring(0, k.Length - Path.GetExtension(k).Length).Equals(name, StringComparison.OrdinalIgnoreCase))
             .OrderBy(AssetFiles.Rank);
 
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
 
         public Object LoadAsset(string name, Type type)

@@ -49,8 +49,6 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public int priority { get; set; } = 128;
-        public bool playOnAwake { get; set; } = true;
 
         double Position()
         {
@@ -77,7 +75,6 @@ namespace UnityEngine
         }
 
         public void Play() => PlayDelayed(0f);
-        public void Play(ulong delay) => PlayDelayed(delay / 44100f);
         public void PlayDelayed(float delay)
         {
             if (clip == null) return;

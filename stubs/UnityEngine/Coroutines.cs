@@ -1,5 +1,4 @@
 // Stand-in for Unity's coroutine and wait types: YieldInstruction, Coroutine, WaitFor*, CustomYieldInstruction, AsyncOperation.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -21,7 +20,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public sealed class WaitForSeconds : YieldInstruction
     {
@@ -56,42 +54,19 @@ namespace UnityEngine
         public override void Reset() { until = -1; }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
         internal float prog;
-        Action<AsyncOperation> onCompleted;
 
         public virtual bool isDone => done;
         public virtual float progress => done ? 1f : prog;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed
-        {
-            add { if (isDone) value(this); else onCompleted += value; }
-            remove { onCompleted -= value; }
-        }
 
         internal void Complete()
         {
             prog = 1f;
             done = true;
-            onCompleted?.Invoke(this);
         }
     }
 }

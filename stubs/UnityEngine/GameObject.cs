@@ -102,9 +102,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
 
         internal IEnumerable<GameObject> Subtree()
         {
@@ -116,15 +114,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
             Subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = transform; t != null; t = t.parentT)
-                if (includeInactive || t.go.activeInHierarchy) list.AddRange(t.go.components.OfType<T>());
-            return list.ToArray();
-        }
-        public T GetComponentInParent<T>(bool includeInactive = false) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
 
         // By name, or by "a/b/c" path (from a root; failing that, any active object whose parents match); "/a" = root only.
         public static GameObject Find(string name)

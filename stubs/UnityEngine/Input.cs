@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: keys, mouse buttons and scroll set by the host each frame (Host.PressKey/HoldKey/MouseButton/Scroll); no touch.
+// Stand-in for Unity's Input: keys and mouse buttons set by the host each frame (Host.PressKey/HoldKey/MouseButton); no touch.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,8 +29,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -46,7 +44,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool touchSupported => false;
         public static int touchCount => 0;
-        public static bool mousePresent => true;
         public static Vector3 mousePosition { get; internal set; }
         public static Vector2 mouseScrollDelta => resetThisFrame ? Vector2.zero : scroll;
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
@@ -56,8 +53,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) => !resetThisFrame && up.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool anyKey => !resetThisFrame && now.Count > 0;
         public static bool anyKeyDown => !resetThisFrame && down.Count > 0;
 
         // Unity's default axes; "Horizontal2"/"Vertical2" are taken as defined in the project's input settings (no device drives them).
@@ -73,28 +68,11 @@ namespace UnityEngine
                 default: throw new ArgumentException("Input Axis " + axisName + " is not setup.");
             }
         }
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-
-        static KeyCode[] Button(string name)
-        {
-            switch (name)
-            {
-                case "Submit": return new[] { KeyCode.Return, KeyCode.KeypadEnter };
-                case "Cancel": return new[] { KeyCode.Escape };
-                case "Fire1": return new[] { KeyCode.LeftControl, KeyCode.Mouse0 };
-                case "Jump": return new[] { KeyCode.Space };
-                default: throw new ArgumentException("Input Button " + name + " is not setup.");
-            }
-        }
-        public static bool GetButton(string buttonName) => Button(buttonName).Any(GetKey);
-        public static bool GetButtonDown(string buttonName) => Button(buttonName).Any(GetKeyDown);
-        public static bool GetButtonUp(string buttonName) => Button(buttonName).Any(GetKeyUp);
 
         public static void ResetInputAxes() { resetThisFrame = true; }
 
         internal static void Press(KeyCode k) => pressQueue.Add(k);
         internal static void Hold(KeyCode k, bool isHeld) { if (isHeld) held.Add(k); else held.Remove(k); }
-        internal static void AddScroll(Vector2 d) => scrollQueue += d;
 
         internal static void BeginFrame()
         {

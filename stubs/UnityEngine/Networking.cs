@@ -39,7 +39,6 @@ namespace UnityEngine.Networking
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
         internal UnityWebRequest request;
-        public UnityWebRequest webRequest => request;
         public override bool isDone => request.isDone;
         public override float progress => request.isDone ? 1f : 0f;
     }
@@ -48,10 +47,8 @@ namespace UnityEngine.Networking
     {
         internal Download download;
         public string url { get; set; }
-        public string method { get; set; } = "GET";
 
         public static UnityWebRequest GetAssetBundle(string uri) => new UnityWebRequest { url = uri };
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest { url = uri };
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -62,9 +59,6 @@ namespace UnityEngine.Networking
 
         public bool isDone => download != null && download.isDone;
         public string error => download?.error;
-        public bool isNetworkError => error != null;
-        public bool isHttpError => false;
-        public long responseCode => download != null && download.isDone && download.error == null ? 200 : 0;
         public void Dispose() { }
     }
 
@@ -80,11 +74,8 @@ namespace UnityEngine
     {
         readonly Networking.Download download;
         public WWW(string url) { download = new Networking.Download(url); }
-        public string url => download.url;
         public bool isDone => download.isDone;
         public string error => download.error;
-        public byte[] bytes => download.bytes;
-        public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);
         public AssetBundle assetBundle => download.Bundle();
         public override bool keepWaiting => !isDone;
         public void Dispose() { }

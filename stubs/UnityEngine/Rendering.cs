@@ -36,28 +36,12 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; name = source.name; values = new Dictionary<int, object>(source.values); }
 
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public bool HasProperty(string name) => true;
-        public bool HasProperty(int nameID) => true;
 
         T Get<T>(int id, T fallback) => values.TryGetValue(id, out var v) && v is T t ? t : fallback;
         public void SetFloat(string name, float value) => values[Shader.PropertyToID(name)] = value;
         public void SetFloat(int nameID, float value) => values[nameID] = value;
         public float GetFloat(string name) => Get(Shader.PropertyToID(name), 0f);
-        public float GetFloat(int nameID) => Get(nameID, 0f);
-        public void SetInt(string name, int value) => SetFloat(name, value);
-        public int GetInt(string name) => (int)GetFloat(name);
-        public void SetColor(string name, Color value) => values[Shader.PropertyToID(name)] = value;
-        public void SetColor(int nameID, Color value) => values[nameID] = value;
-        public Color GetColor(string name) => Get(Shader.PropertyToID(name), Color.white);
-        public Color GetColor(int nameID) => Get(nameID, Color.white);
-        public void SetVector(string name, Vector4 value) => values[Shader.PropertyToID(name)] = value;
-        public Vector4 GetVector(string name) => Get(Shader.PropertyToID(name), Vector4.zero);
         public void SetTexture(string name, Texture value) => values[Shader.PropertyToID(name)] = value;
-        public void SetTexture(int nameID, Texture value) => values[nameID] = value;
-        public Texture GetTexture(string name) => Get<Texture>(Shader.PropertyToID(name), null);
-        public Texture GetTexture(int nameID) => Get<Texture>(nameID, null);
 
         internal override Object CloneAsset() { var c = (Material)base.CloneAsset(); c.values = new Dictionary<int, object>(values); return c; }
     }
@@ -65,13 +49,8 @@ namespace UnityEngine
     public sealed class MaterialPropertyBlock
     {
         internal Dictionary<int, object> values = new Dictionary<int, object>();
-        public bool isEmpty => values.Count == 0;
-        public void Clear() => values.Clear();
         public void SetFloat(string name, float value) => values[Shader.PropertyToID(name)] = value;
-        public void SetFloat(int nameID, float value) => values[nameID] = value;
         public float GetFloat(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) && v is float f ? f : 0f;
-        public void SetColor(string name, Color value) => values[Shader.PropertyToID(name)] = value;
-        public void SetTexture(string name, Texture value) => values[Shader.PropertyToID(name)] = value;
     }
 
     public class Renderer : Component
@@ -80,12 +59,7 @@ namespace UnityEngine
         bool instanced;
         readonly Dictionary<int, object> block = new Dictionary<int, object>();
 
-        public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-
         public Material sharedMaterial { get => shared.FirstOrDefault(); set { shared = new[] { value }; instanced = false; } }
-        public Material[] sharedMaterials { get => (Material[])shared.Clone(); set { shared = (Material[])value.Clone(); instanced = false; } }
 
         // Like Unity, reading material gives this renderer its own copy of the shared material(s).
         public Material material { get => materials.FirstOrDefault(); set { shared = new[] { value }; instanced = true; } }
@@ -111,26 +85,13 @@ namespace UnityEngine
         }
     }
 
-    public sealed class SpriteRenderer : Renderer
-    {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-    }
+    public sealed class SpriteRenderer : Renderer { }
 
     public sealed class Camera : Behaviour
     {
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public float depth { get; set; }
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public int cullingMask { get; set; } = -1;
-        public RenderTexture targetTexture { get; set; }
 
         public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
 
         // The first enabled camera on an active object named "Main Camera" (the stand-in has no tags).
         public static Camera main => allCameras.FirstOrDefault(c => c.gameObject.name == "Main Camera");
@@ -146,12 +107,10 @@ namespace UnityEngine
         public Rigidbody() { all.Add(this); }
 
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
         public float maxAngularVelocity { get; set; } = 7f;
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
-        public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
 
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force)

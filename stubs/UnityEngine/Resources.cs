@@ -16,7 +16,6 @@ namespace UnityEngine
         internal TextAsset(string name, byte[] bytes) { this.name = name; data = bytes; }
         public string text => Encoding.UTF8.GetString(data).TrimStart('\uFEFF');
         public byte[] bytes => data;
-        public long dataSize => data.Length;
         public override string ToString() => text;
     }
 
@@ -72,7 +71,6 @@ namespace UnityEngine
 
         // A folder gives every asset under it; a file path gives that file's asset.
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             var result = new List<Object>();
@@ -92,9 +90,6 @@ namespace UnityEngine
             }
             return result.ToArray();
         }
-
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
 
         // A registered prefab: built once into a hidden, never-awoken prototype.
         static Object Prefab(string path, Type type)

@@ -8,13 +8,9 @@ namespace UnityEngine
         public const float FrameStep = 1f / 60f;
         internal static double timeNow, unscaledNow, realtimeNow;
         public static float time => (float)timeNow;
-        public static float unscaledTime => (float)unscaledNow;
         public static float realtimeSinceStartup => (float)realtimeNow;
-        public static float timeSinceLevelLoad => (float)timeNow;
         public static float deltaTime { get; private set; } = FrameStep;
         public static float unscaledDeltaTime => FrameStep;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
 
@@ -53,7 +49,6 @@ namespace UnityEngine
         }
 
         static readonly Logger theLogger = new Logger();
-        public static ILogger unityLogger => theLogger;
         public static ILogger logger => theLogger;
         public static bool isDebugBuild => false;
 
@@ -65,18 +60,9 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
 
         internal static void ResetLogger() => theLogger.logEnabled = true;
     }
@@ -87,8 +73,6 @@ namespace UnityEngine
         public static string streamingAssetsPath { get; internal set; } = "StreamingAssets";
         public static string persistentDataPath { get; internal set; } = "save";
         public static string dataPath { get; internal set; } = ".";
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
 
         // Calls OnApplicationQuit on every live script, then asks the host to stop (Host.QuitRequested).
         // A Quit from inside OnApplicationQuit does nothing more.
@@ -101,7 +85,6 @@ namespace UnityEngine
             Host.QuitRequested = true;
         }
         static bool quitting;
-        public static void Quit(int exitCode) => Quit();
     }
 
     public sealed class Screen
@@ -109,13 +92,11 @@ namespace UnityEngine
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; }
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
         internal static void Reset() { width = 1280; height = 720; fullScreen = false; }
     }
 
     public static class Caching
     {
         public static bool ready => true;
-        public static bool ClearCache() => true;
     }
 }

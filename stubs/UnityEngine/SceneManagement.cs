@@ -24,11 +24,7 @@ namespace UnityEngine.SceneManagement
         internal readonly SceneData data;
         internal Scene(SceneData data) { this.data = data; }
         public string name => data?.name;
-        public string path => data == null ? null : "Assets/Scenes/" + data.name + ".unity";
-        public int buildIndex => data?.buildIndex ?? -1;
         public int handle => data?.handle ?? 0;
-        public bool isLoaded => data != null && data.loaded;
-        public int rootCount => data == null ? 0 : data.Roots().Count;
         public bool IsValid() => data != null && !data.isAsset;
         public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.Roots().ToArray();
         public static bool operator ==(Scene a, Scene b) => a.data == b.data;
@@ -52,17 +48,9 @@ namespace UnityEngine.SceneManagement
         internal static readonly SceneData assets = new SceneData("(assets)", -1, true);
 
         public static int sceneCount => scenes.Count;
-        public static int sceneCountInBuildSettings => buildOrder.Count;
         public static Scene GetSceneAt(int index) => new Scene(scenes[index]);
         public static Scene GetActiveScene() => new Scene(active);
         public static Scene GetSceneByName(string name) => new Scene(scenes.FirstOrDefault(s => s.name == name));
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.data == null || !scenes.Contains(scene.data)) return false;
-            active = scene.data;
-            return true;
-        }
 
         // Scene that a GameObject created outside any builder joins.
         internal static SceneData ActiveOrDefault()

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Texture, Texture2D (pixels kept; PNG load/encode), RenderTexture, Sprite, ImageConversion and Graphics.Blit.
+// Stand-in for Unity's Texture, Texture2D (pixels kept; PNG load/encode), RenderTexture, Sprite and Graphics.Blit.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -21,25 +21,19 @@ namespace UnityEngine
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { w = width; h = height; format = textureFormat; pixels = new Color[w * h]; }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
 
         public TextureFormat format { get; private set; }
         public override int width { get => w; set => throw new NotSupportedException("Texture width can't be set."); }
         public override int height { get => h; set => throw new NotSupportedException("Texture height can't be set."); }
         internal override Color[] PixelData => pixels;
 
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)];
-        public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors)
         {
             if (colors == null || colors.Length < pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             Array.Copy(colors, pixels, pixels.Length);
         }
-        public Color32[] GetPixels32() => Array.ConvertAll(pixels, c => (Color32)c);
-        public void SetPixels32(Color32[] colors) => SetPixels(Array.ConvertAll(colors, c => (Color)c));
         public void Apply() { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
 
         public bool Resize(int width, int height) { w = width; h = height; pixels = new Color[w * h]; return true; }
 
@@ -69,13 +63,6 @@ namespace UnityEngine
         internal override Object CloneAsset() { var c = (Texture2D)base.CloneAsset(); c.pixels = (Color[])pixels.Clone(); return c; }
     }
 
-    public static class ImageConversion
-    {
-        public static byte[] EncodeToPNG(this Texture2D tex) => tex.EncodeToPNG();
-        public static bool LoadImage(this Texture2D tex, byte[] data) => tex.LoadImage(data);
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable) => tex.LoadImage(data, markNonReadable);
-    }
-
     public class RenderTexture : Texture
     {
         int w, h;
@@ -87,11 +74,6 @@ namespace UnityEngine
         public override int width { get => w; set { w = value; pixels = new Color[w * h]; } }
         public override int height { get => h; set { h = value; pixels = new Color[w * h]; } }
         internal override Color[] PixelData => pixels;
-        public bool Create() => true;
-        public bool IsCreated() => true;
-        public void Release() { }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) => new RenderTexture(width, height, depthBuffer);
-        public static void ReleaseTemporary(RenderTexture temp) { }
         internal override Object CloneAsset() { var c = (RenderTexture)base.CloneAsset(); c.pixels = (Color[])pixels.Clone(); return c; }
     }
 
@@ -99,7 +81,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
 

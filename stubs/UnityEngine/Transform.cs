@@ -40,7 +40,6 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
-        public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
         public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
@@ -49,15 +48,12 @@ namespace UnityEngine
             get => parentT == null ? localRot : parentT.rotation * localRot;
             set => localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => parentT == null ? localPos : parentT.TransformPoint(localPos);
             set => localPos = parentT == null ? value : parentT.InverseTransformPoint(value);
         }
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p) => rotation * Vector3.Scale(lossyScale, p) + position;
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -67,17 +63,10 @@ namespace UnityEngine
             return new Vector3(s.x != 0 ? v.x / s.x : 0, s.y != 0 ? v.y / s.y : 0, s.z != 0 ? v.z / s.z : 0);
         }
 
-        public void Translate(Vector3 v) => localPos += localRot * v;
-        public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp) { var d = worldPosition - position; if (d.sqrMagnitude > 0) rotation = Quaternion.LookRotation(d, worldUp); }
-        public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         // Relative path "a/b"; inactive children included, as in Unity.
         public Transform Find(string path)
@@ -94,30 +83,14 @@ namespace UnityEngine
             return null;
         }
 
-        public int GetSiblingIndex() => parentT != null ? parentT.children.IndexOf(this) : 0;
-        public void SetSiblingIndex(int index)
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(Mathf.Clamp(index, 0, parentT.children.Count), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var ch in children.ToList()) ch.SetParent(null); }
-
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 
         // Anchors are treated as centred on the parent, so anchoredPosition is localPosition's x/y.
         public Vector2 anchoredPosition { get => new Vector2(localPos.x, localPos.y); set => localPos = new Vector3(value.x, value.y, localPos.z); }
-        public Vector3 anchoredPosition3D { get => localPos; set => localPos = value; }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 }

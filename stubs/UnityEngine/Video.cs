@@ -37,12 +37,8 @@ namespace UnityEngine.Video
         static double Now => Time.unscaledNow;
 
         public VideoClip clip { get; set; }
-        public string url { get; set; }
         public bool isLooping { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float playbackSpeed { get; set; } = 1f;
-        public RenderTexture targetTexture { get; set; }
-        public bool isPrepared => clip != null;
         public double length => clip != null ? clip.length : 0;
 
         double Position()
@@ -53,7 +49,6 @@ namespace UnityEngine.Video
         }
 
         public bool isPlaying => isActiveAndEnabled && playing && !paused && (isLooping || Position() < length);
-        public bool isPaused => playing && paused;
 
         public double time
         {
@@ -66,7 +61,6 @@ namespace UnityEngine.Video
             }
         }
 
-        public void Prepare() { }
         public void Play()
         {
             if (clip == null) return;
