@@ -171,9 +171,9 @@ public class WidgetTests
         });
 
         Host.Click(checks[1].gameObject);
-        Assert.Equal(new[] { false, true, false }, checks.Select(x => x.IsCheck && x.transform.Find("Check").gameObject.activeSelf));
+        Assert.Equal(new[] { false, true, false }, checks.Select(x => x.transform.Find("Check").gameObject.activeSelf));
         group.UpdateCheck(2);
-        Assert.Equal(new[] { false, false, true }, checks.Select(x => x.IsCheck));
+        Assert.Equal(new[] { false, false, true }, checks.Select(x => x.transform.Find("Check").gameObject.activeSelf));
 
         bool[] Ons() => tabs.Select(t => t.IsOn && t.transform.Find("On").gameObject.activeSelf).ToArray();
         Assert.Equal(new[] { false, false, true }, Ons());

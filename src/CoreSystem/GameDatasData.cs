@@ -11,11 +11,6 @@ namespace CoreSystem
 		[DataMember]
 		protected T saves;
 
-		public T Datas
-		{
-			get { return saves; }
-		}
-
 		/// <summary>
 		/// Stores the data as JSON under a PlayerPrefs key (d: indented JSON).
 		/// </summary>

@@ -46,12 +46,6 @@ namespace CoreSystem.AdvSystem
             get { return _logs; }
         }
 
-        /// <summary>Index of the first line on the page.</summary>
-        public int Top
-        {
-            get { return _top; }
-        }
-
         void Awake()
         {
             _closeButton.onClick.AddListener(Close);

@@ -60,11 +60,6 @@ namespace CoreSystem.AdvSystem
             }
         }
 
-        public string imageName
-        {
-            get { return _imageName; }
-        }
-
         /// <summary>Added to the position, e.g. by a camera shake.</summary>
         public Vector3 offset
         {
@@ -74,11 +69,6 @@ namespace CoreSystem.AdvSystem
                 _offset = value;
                 _dirty = true;
             }
-        }
-
-        public bool IsMoving
-        {
-            get { return _move.active || _tint.active; }
         }
 
         void Awake()

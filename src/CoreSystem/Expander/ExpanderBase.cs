@@ -47,8 +47,6 @@ namespace CoreSystem.Expander
         /// </summary>
         public bool enabledEvent = true;
 
-        private bool m_IsCheck;
-
         public T ButtonTarget
         {
             get
@@ -85,11 +83,6 @@ namespace CoreSystem.Expander
         {
             get { return ButtonTarget.interactable; }
             set { ButtonTarget.interactable = value; }
-        }
-
-        public bool IsCheck
-        {
-            get { return m_IsCheck; }
         }
 
         /// <summary>
@@ -151,7 +144,6 @@ namespace CoreSystem.Expander
         /// </summary>
         public void SetActiveCheck(bool b)
         {
-            m_IsCheck = b;
             if (m_CheckTarget != null)
             {
                 m_CheckTarget.SetActive(b);
