@@ -93,6 +93,9 @@ public class ExtrasTests
         run.Do("click:Title/Menu/ExtraButton", "frames:120", "click:Extra/Tabs/button3", "frames:120");
         var bgm = Get<ExtraBgmControl>("ExtraBgm");
         const string track = "click:ExtraBgm/Panel/BgmMode/Track/track";
+        // Track buttons navigate explicitly: to their neighbours, and from the edge rows to play / stop.
+        var nav = GameObject.Find("ExtraBgm/Panel/BgmMode/Track/track0").GetComponent<UnityEngine.UI.Selectable>().navigation;
+        Assert.Equal("Explicit PlayButton StopButton track1", $"{nav.mode} {nav.selectOnUp.name} {nav.selectOnDown.name} {nav.selectOnRight.name}");
 
         run.Do(track + "0", "frames:30");
         Assert.Equal(0, bgm.played);

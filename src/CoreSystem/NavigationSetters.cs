@@ -6,30 +6,10 @@ namespace CoreSystem
 {
     /// <summary>
     /// Explicit keyboard/pad navigation between Selectables laid out as a grid, filled in row by
-    /// row with a given number of columns. The links are kept in Links.
+    /// row with a given number of columns. The links are set on each Selectable's navigation.
     /// </summary>
     public static class NavigationSetters
     {
-        /// <summary>
-        /// The neighbour in each direction; null where there is none.
-        /// </summary>
-        public struct Navigation
-        {
-            public Selectable selectOnUp;
-            public Selectable selectOnDown;
-            public Selectable selectOnLeft;
-            public Selectable selectOnRight;
-        }
-
-        public static Dictionary<Selectable, Navigation> Links = new Dictionary<Selectable, Navigation>();
-
-        public static Navigation GetNavigation(Selectable s)
-        {
-            Navigation nav;
-            Links.TryGetValue(s, out nav);
-            return nav;
-        }
-
         /// <summary>
         /// Links each item to its grid neighbours; left and right stay within the row.
         /// </summary>
@@ -39,12 +19,13 @@ namespace CoreSystem
             for (int i = 0; i < count; i++)
             {
                 int col = i % columns;
-                Navigation nav = GetNavigation(Get(list, i));
+                Navigation nav = Get(list, i).navigation;
+                nav.mode = Navigation.Mode.Explicit;
                 nav.selectOnUp = i - columns >= 0 ? Get(list, i - columns) : null;
                 nav.selectOnDown = i + columns < count ? Get(list, i + columns) : null;
                 nav.selectOnLeft = col > 0 ? Get(list, i - 1) : null;
                 nav.selectOnRight = col < columns - 1 && i + 1 < count ? Get(list, i + 1) : null;
-                Links[Get(list, i)] = nav;
+                Get(list, i).navigation = nav;
             }
         }
 
@@ -76,13 +57,13 @@ namespace CoreSystem
                 if (edge)
                 {
                     Selectable s = Get(list, i);
-                    Links[s] = SetSide(GetNavigation(s), side, target);
+                    s.navigation = SetSide(s.navigation, side, target);
                     first = first == -1 ? i : first;
                 }
             }
             if (target != null)
             {
-                Links[target] = SetSide(GetNavigation(target), Opposite(side), Get(list, first));
+                target.navigation = SetSide(target.navigation, Opposite(side), Get(list, first));
             }
         }
 
@@ -93,6 +74,7 @@ namespace CoreSystem
 
         static Navigation SetSide(Navigation nav, PositionSide side, Selectable s)
         {
+            nav.mode = Navigation.Mode.Explicit;
             switch (side)
             {
                 case PositionSide.Up: nav.selectOnUp = s; break;
