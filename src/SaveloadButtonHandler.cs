@@ -9,8 +9,6 @@ using CoreSystem;
 /// </summary>
 public class SaveloadButtonHandler : CoreMonoBehaviour
 {
-    [SerializeField, SetComponent("this")]
-    private Button _button;
     [SerializeField, SetComponent("Number")]
     private Text _number;
     [SerializeField, SetComponent("Name")]
@@ -27,8 +25,8 @@ public class SaveloadButtonHandler : CoreMonoBehaviour
     public int number;
 
     /// <summary>
-    /// Slot 0 is the quick slot: it is only loaded, never saved by hand. In Load mode only slots
-    /// that hold data can be chosen.
+    /// Draws slot n (0 is the quick slot). Any slot can be chosen: SaveLoadControl.OnSaveLoad
+    /// ignores an empty slot in Load mode.
     /// </summary>
     public void SetData(int n, GameDatas.SaveLoadAttach data, bool isNew, SaveLoadControl.ModeType mode)
     {
@@ -36,7 +34,6 @@ public class SaveloadButtonHandler : CoreMonoBehaviour
         _number.text = NumberText(n);
         DrawAttach(data, _name, _time, _playTime, _thumbnail);
         _new.SetActive(isNew);
-        _button.interactable = mode == SaveLoadControl.ModeType.Load ? data != null : n != 0;
     }
 
     public static string NumberText(int n)

@@ -80,8 +80,9 @@ public class SaveLoadTests
         GameDatas.Instance.SaveUserDatas(5, null);
         GameDatas.Instance.saveloadUserCheckAdd(5);
         var d = run.Do("click:Title/Menu/LoadButton", "frames:60", "dump");
-        Assert.Contains(List + "saveload_5: [button]", d);
-        Assert.Contains(List + "saveload_6: [button disabled]", d);
+        // An empty slot can be chosen in Load mode; the click asks nothing.
+        Assert.Contains(List + "saveload_6: [button]", d);
+        Assert.DoesNotContain("Dialog", run.Do("click:" + List + "saveload_6", "frames:30", "dump"));
 
         d = run.Do("click:" + List + "saveload_5/Delete", "frames:30", Yes, "frames:60", "dump");
         Assert.False(File.Exists(Path.Combine(run.Save, "save5.dat")));
