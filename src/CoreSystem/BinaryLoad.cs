@@ -144,10 +144,6 @@ namespace CoreSystem
 
 		public static byte[] DecryptBytes(byte[] data, string key)
 		{
-			if (data == null)
-			{
-				return new byte[0];
-			}
 			using (Aes aes = CreateAes(key))
 			using (ICryptoTransform t = aes.CreateDecryptor())
 			{
