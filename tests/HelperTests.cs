@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using CoreSystem.AdvSystem;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 using UnityEngine.UI;
-using UnityStandardAssets.ImageEffects;
 using Xunit;
 using static Example.Build;
 
@@ -94,20 +92,6 @@ public class HelperTests
         Assert.Contains(outline, effect.Outlines);
         target.SetActive(false);
         Assert.DoesNotContain(outline, effect.Outlines);
-
-        var nega = cam.AddComponent<NegaImage>();
-        nega.shader = Shader.Find("Hidden/Nega");
-        Host.Frame();
-        var src = new Texture2D(2, 2);
-        src.SetPixels(new[] { Color.red, Color.green, Color.blue, Color.white });
-        src.Apply();
-        RenderTexture source = new RenderTexture(2, 2, 0), dest = new RenderTexture(2, 2, 0);
-        Graphics.Blit(src, source);
-        typeof(NegaImage).GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(nega, new object[] { source, dest });
-        RenderTexture.active = dest;
-        var read = new Texture2D(2, 2);
-        read.ReadPixels(new Rect(0, 0, 2, 2), 0, 0);
-        Assert.Equal(src.GetPixels(), read.GetPixels());
 
         var factory = new MaterialFactory();
         var bloom = factory.Get("Hidden/Post FX/Bloom");

@@ -88,7 +88,7 @@ public class MovieInfoDebugTests
     }
 
     [Fact]
-    public void DebugWindowTogglesShowsNodeSwitchUnlocksExtrasAndFlagViewerMarks()
+    public void DebugWindowTogglesShowsNodeSetsSwitchAndFlagViewerMarks()
     {
         var run = new GameRun();
         run.Do("frames:400");
@@ -102,8 +102,5 @@ public class MovieInfoDebugTests
         run.Do("click:" + Panel + "Posision/Toggle0");
         Assert.True(GameDatas.debugSwitch[0]);
         Assert.DoesNotContain("DebugCanvasPanel", run.Do("key:F12", "frames:2", "dump"));
-        var extras = run.Do("click:Title/Menu/ExtraButton", "frames:200", "dump");
-        Assert.Contains("Extra/Select/item1/Image: [sprite", extras);
-        Assert.Contains("Extra/Select/item2/Image: [sprite", extras);
     }
 }

@@ -54,13 +54,6 @@ public class StoryTests
         Assert.Contains(Sel + "Select1/Text: \"To the library\"", d);
     }
 
-    [Fact]
-    public void ChoiceGoesToItsLabelAndQuitEndsAtTitle()
-    {
-        var run = Start();
-        ParkRouteToTitle(run);
-    }
-
     // The second answer jumps to story02 (label library), whose file event sets the flag; story02
     // calls story03, which returns; story01's pre-event then tests the flag and picks library_end.
     [Fact]

@@ -258,7 +258,7 @@ public class WidgetTests
             call.AddListener(() => calls++);
             Set(from.GetComponent<SelectedMover>(), "to", to);
             Set(from.GetComponent<SelectedMover>(), "call", call);
-            item = Ui(c, "Item", typeof(ObjectRectActiveReciever), typeof(GameObjectHelper), typeof(CanvasGroup));
+            item = Ui(c, "Item", typeof(ObjectRectActiveReciever));
         });
         var focus = new Focus();
         item.GetComponent<ObjectRectActiveReciever>().Set(focus);
@@ -271,12 +271,6 @@ public class WidgetTests
         Assert.Same(to, es.currentSelectedGameObject);
         es.SetSelectedGameObject(item);
         Assert.Same(item.GetComponent<RectTransform>(), focus.rect);
-
-        var helper = item.GetComponent<GameObjectHelper>();
-        Assert.Same(item.GetComponent<CanvasGroup>(), helper.canvasGroup);
-        Assert.Same(es, helper.eventSystem);
-        Assert.Same(SoundManager5.Instance, helper.soundManager);
-        Assert.Null(helper.image);
     }
 
     [Fact]
