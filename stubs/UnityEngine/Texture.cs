@@ -49,7 +49,6 @@ namespace UnityEngine
                     pixels[dy * w + dx] = rt != null && sx >= 0 && sy >= 0 && sx < rt.width && sy < rt.height ? rt.pixels[sy * rt.width + sx] : Color.black;
                 }
         }
-        public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, true);
 
         public byte[] EncodeToPNG() => Png.Encode(w, h, pixels);
         public bool LoadImage(byte[] data) => LoadImage(data, false);
