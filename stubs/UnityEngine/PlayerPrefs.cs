@@ -7,35 +7,26 @@ namespace UnityEngine
 {
     public class PlayerPrefs
     {
-        sealed class Store
-        {
-            public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
-            public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
-        }
-
-        static Store store;
+        static Dictionary<string, string> store;
         static string File => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
-        static Store Data
+        static Dictionary<string, string> Data
         {
             get
             {
                 if (store == null)
                 {
-                    try { store = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Store>(System.IO.File.ReadAllText(File)) : null; }
+                    try { store = System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Dictionary<string, string>>(System.IO.File.ReadAllText(File)) : null; }
                     catch (JsonException) { store = null; }
-                    store ??= new Store();
+                    store ??= new Dictionary<string, string>();
                 }
                 return store;
             }
         }
 
-        static void Remove(string key) { Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key); }
-
-        public static void SetString(string key, string value) { Remove(key); Data.strings[key] = value; Save(); }
-        public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+        public static void SetString(string key, string value) { Data[key] = value; Save(); }
+        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) ? v : defaultValue;
+        public static bool HasKey(string key) => Data.ContainsKey(key);
 
         public static void Save()
         {
