@@ -80,7 +80,7 @@ public class DataFlagSet{
 	}
 	public void CreateFlg(string name, object value)
 	{
-		if (data.ContainsKey (name)) {
+		if (!data.ContainsKey (name)) {
 			SetValues (name, value);
 		}
 	}

@@ -73,7 +73,7 @@ public class DataFlagSetBf{
 	}
 	public void CreateFlg(string name, object value)
 	{
-		if (data.ContainsKey (name)) {
+		if (!data.ContainsKey (name)) {
 			SetValues (name, value);
 		}
 	}

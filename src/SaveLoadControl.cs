@@ -90,7 +90,7 @@ public class SaveLoadControl : ControlBase, IScrollHandler
     public void SetMode(ModeType md)
     {
         _mode = md;
-        SetSnapEnable(true);
+        SetSnapEnable(md != ModeType.HandSave);
     }
 
     public override IEnumerator OnOpen()
@@ -116,8 +116,8 @@ public class SaveLoadControl : ControlBase, IScrollHandler
             _enableLoading = false;
             IsShow = true;
             // Hand-over save resets the root node and user data and swaps in a fixed thumbnail
-            // before the show motion. The snapshot taken in ShowMotion then overwrites this
-            // thumbnail whenever _snapEnable is set, which SetMode always does.
+            // before the show motion. SetMode turns the snapshot off for this mode, so ShowMotion
+            // keeps that thumbnail.
             if (_mode == ModeType.HandSave)
             {
                 var manager = CoreSystem.GameDataSaveSet.Instance.rootManagerSaveSet;
@@ -238,9 +238,9 @@ public class SaveLoadControl : ControlBase, IScrollHandler
         {
             case ModeType.Save:
             case ModeType.HandSave:
-                // Saving is refused for indexes 101 and up. With pages 0–10 the highest index
-                // DrawUpdate shows is 10*10+10 = 110.
-                if (count < 101)
+                // Every index DrawUpdate shows can be saved to: with pages 0–10 the highest is
+                // 10*10+10 = 110.
+                if (count < CoreSystem.GameDatas.SaveSlotCount)
                 {
                     var soundManager = SoundManager.SoundManager5.Instance;
                     soundManager.PlaySystem(_soundResources.Click);

@@ -37,6 +37,7 @@ public class SaveLoadMode : CoreMonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         Debug.Log("Screen= {0}x{1}".Params(Screen.width, Screen.height));
+        if (_shot != null) Destroy(_shot);
         _shot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         _shot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);
         TextureScale.Bilinear(_shot, 320, 180);

@@ -234,6 +234,7 @@ public class SaveLoadView : ViewBase
         yield return new WaitForEndOfFrame();
         // スクリーンショットの高さ/幅を設定
         Debug.Log("Screen= {0}x{1}".Params(Screen.width, Screen.height));
+        if (m_shot != null) Destroy(m_shot);
         m_shot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
         // スクリーンショットを保存
         m_shot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0, false);

@@ -42,11 +42,13 @@ public class ParseTests
         Assert.Equal(2.25, f["d"]);
         Assert.Equal("wow!", f["s"]);
         Assert.Equal(7, f.GetValue("none", 7));
-        f.CreateFlg("none", 1);
         f.ContainsKeyValue("none", 1);
         Assert.False(f.ContainsKey("none"));
+        f.CreateFlg("none", 1);
+        Assert.Equal(1, f["none"]);
         f.CreateFlg("i", 43);
-        Assert.Equal(43, f.GetValue("i", 0));
+        Assert.Equal(42, f.GetValue("i", 0));
+        f["i"] = 43;
 
         var copy = new DataFlagSet(f);
         copy["i"] = 0;
@@ -64,6 +66,8 @@ public class ParseTests
         var more = new DataFlagSetBf();
         more["s"] = "hi!";
         bf.AddFlag(more);
+        bf.CreateFlg("new", 1);
+        Assert.Equal(1, bf["new"]);
         Assert.Equal(false, bf["b"]);
         Assert.Equal(-3, bf.GetValue("i", 0));
         Assert.IsType<double>(bf["d"]);

@@ -67,6 +67,17 @@ public class SaveLoadTests
         Assert.Contains(Win + "\"And so the day ended.\"", run.Do("key:Return", "frames:150", "dump"));
     }
 
+    // The last page (101–110) takes saves too; the name joins the node's save name and the cut's sub title.
+    [Fact]
+    public void SaveOnTheLastPageKeepsSaveAndSubName()
+    {
+        var run = new GameRun();
+        run.Do("frames:400", "click:Title/Menu/StartButton", "frames:200", "key:F5", "frames:100", "click:" + List + "Tab/<<-", "frames:10");
+        var d = run.Do("click:" + List + "saveload_1", "frames:30", Yes, "frames:100", "dump");
+        Assert.True(File.Exists(Path.Combine(run.Save, "save101.dat")));
+        Assert.Contains(List + "saveload_1/Name: \"Prologue Morning\"", d);
+    }
+
     // A second run in the same save folder: the saves are listed, the page and the read log are kept.
     [Fact]
     public void SavesSystemDataAndOptionsSurviveARestart()
@@ -167,9 +178,12 @@ public class SaveLoadTests
         u.stackCall("story01", 3, true);
         new AdvDataSaveLoad().SaveToBinaryFile(u, path);
         var back = (AdvDataControlUser)new AdvDataSaveLoad().LoadFromBinaryFile(path);
-        File.Delete(path);
         Assert.Equal("story02", back.filename);
         Assert.Equal(4, back.indexNum);
         Assert.Equal("story01", back.returnCall().file);
+        // A file that holds a type no save holds is refused.
+        new AdvDataSaveLoad().SaveToBinaryFile(new System.Collections.ArrayList { 1 }, path);
+        Assert.Throws<System.Runtime.Serialization.SerializationException>(() => new AdvDataSaveLoad().LoadFromBinaryFile(path));
+        File.Delete(path);
     }
 }
