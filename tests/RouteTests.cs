@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using CoreSystem;
 using CoreSystem.RootManager;
@@ -85,12 +86,17 @@ public class RouteTests
         Assert.Equal("", RootManager.Instance.GetFileGuid("title", "nofile"));
     }
 
+    // The splash duration has a dot decimal, also where the culture's decimal is a comma.
     [Fact]
     public void SceneStarterRunsThroughNcalcWithTheNodeOptions()
     {
         var node = new RootManagerDataNode(1, "sp");
         node.options.AddRange(new[] { "splash/other", "2.5", "se/other" });
-        var r = new DefaultRootClass().callFunction("SetSplashSceneStarter()", new RootManagerSaveSet(), node, EventClassBase.EventType.Scene, -1);
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        object r;
+        try { r = new DefaultRootClass().callFunction("SetSplashSceneStarter()", new RootManagerSaveSet(), node, EventClassBase.EventType.Scene, -1); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal(0, r);
         Assert.Equal("splash/other", SplashSceneControl.imageFile);
         Assert.Equal(2.5f, SplashSceneControl.duration);

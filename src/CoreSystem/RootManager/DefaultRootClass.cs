@@ -200,12 +200,13 @@ namespace CoreSystem.RootManager
         [RootManagerSceneType(5, "Splash", "SplashScene")]
         public int SetSplashSceneStarter()
         {
-            // Image and duration are set together, and only when both are non-empty. float.Parse
-            // uses the current culture and throws on text it cannot read.
+            // Image and duration are set together, and only when both are non-empty. The duration
+            // is read with a dot decimal whatever the culture; float.Parse throws on text it cannot
+            // read.
             if (this._option.Length > 1 && this._option[0] != string.Empty && this._option[1] != string.Empty)
             {
                 SplashSceneControl.imageFile = this._option[0];
-                SplashSceneControl.duration = float.Parse(_option[1]);
+                SplashSceneControl.duration = float.Parse(_option[1], System.Globalization.CultureInfo.InvariantCulture);
             }
 
             // The sound is independent: option 2 alone sets it, even if the image was skipped.
