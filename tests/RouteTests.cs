@@ -23,21 +23,22 @@ public class RouteTests
         return n;
     }
 
-    // A graph through every routing rule: pass-through 12, skipNode, sub-file call 7 and return 6,
-    // flagType with overflag, event results 2 (route), 3 (enter again), 1 (stop), title 9.
+    // A graph through every routing rule: pass-through 12, skipNode (on a flagType whose overflag is
+    // empty), sub-file call 7 and return 6, flagType with overflag, event results 2 (route), 3 (enter
+    // again), 1 (stop), title 9 (to a scene name of an unlisted scene type).
     static RootManagerDatas Graph()
     {
         var t = new NodeDataSave();
         t.nodes.Add(Node(0, "init", ("next", "p")));
         var p = Node(1, "p", ("next", "s")); p.nodeModeType = 12; t.nodes.Add(p);
-        var s = Node(2, "s", ("x", "bad"), ("y", "call")); s.skipNode = 2; t.nodes.Add(s);
+        var s = Node(2, "s", ("x", "bad"), ("y", "call")); s.skipNode = 2; s.flagType = 2; t.nodes.Add(s);
         var call = Node(3, "call", ("next", "f")); call.nodeModeType = 7; call.subFile = "u"; t.nodes.Add(call);
         var f = Node(4, "f", ("next", "bad"), ("alt", "e2")); f.flagType = 1; t.nodes.Add(f);
         var e2 = Node(5, "e2", ("next", "e3")); e2.nodePreEvent = "Result(2)"; e2.sceneName = "DialogTestScene"; t.nodes.Add(e2);
         var e3 = Node(6, "e3", ("next", "bad")); e3.nodePreEvent = "Jump(7)"; t.nodes.Add(e3);
         var e4 = Node(7, "e4", ("next", "bad")); e4.nodePreEvent = "Result(1)"; e4.sceneName = "DialogTestScene"; t.nodes.Add(e4);
         var tt = Node(8, "tt"); tt.nodeModeType = 9; t.nodes.Add(tt);
-        var title = Node(9, "title"); title.sceneName = "DialogTestScene"; t.nodes.Add(title);
+        var title = Node(9, "title"); title.sceneName = "DialogTestScene"; title.sceneType = 99; t.nodes.Add(title);
         t.nodes.Add(Node(10, "bad"));
         var u = new NodeDataSave();
         u.nodes.Add(Node(0, "start", ("next", "r")));

@@ -206,14 +206,14 @@ namespace CoreSystem.RootManager
                 }
 
                 // Mode 12 nodes are passed through to their default out node. If that guid is not
-                // found, nd becomes null and the loop condition throws.
-                while (nd.nodeModeType == 12)
+                // found, nd becomes null and processing ends.
+                while (nd != null && nd.nodeModeType == 12)
                 {
                     _saves.currentNode.guid = nd.GetDefaultGuid("");
                     nd = _nodedatas.FindNodesGuid(_saves.currentNode.guid);
                 }
 
-                Debug.Log("RootManager.Start -> {0}.{1} ({2})".Params(_saves.currentNode.file, nd.Name, _saves.currentNode.guid).Cyan());
+                Debug.Log("RootManager.Start -> {0}.{1} ({2})".Params(_saves.currentNode.file, nd?.Name, _saves.currentNode.guid).Cyan());
 
 
                 if (nd != null)
@@ -402,7 +402,7 @@ namespace CoreSystem.RootManager
                                     {
                                         eventSkip = true; /* Sceneスキップ */
                                     }
-                                    else if (!string.IsNullOrEmpty(_sceneTypes[nd.sceneType].Events))
+                                    else if (_sceneTypes.ContainsKey(nd.sceneType) && !string.IsNullOrEmpty(_sceneTypes[nd.sceneType].Events))
                                     {
                                         var sr = _sceneEvent.callFunction(_sceneTypes[nd.sceneType].Events, new object[] { _saves, nd, EventClassBase.EventType.Scene, -1 });
                                         if (sr != null)
@@ -513,12 +513,9 @@ namespace CoreSystem.RootManager
                     EventCallsNcalc("OnNodePostEvent()", nd, EventClassBase.EventType.Post, false);
                 }
 
-                if (nd.flagType > 0)
-                {
-                    if (!string.IsNullOrEmpty(_saves.overflag[nd.flagType - 1]))
-                    { /* nextの固定化 */
-                        _saves.nextNode.guid = nd.GetNodeGuid(_saves.overflag[nd.flagType - 1]);
-                    }
+                if (nd.flagType > 0 && !string.IsNullOrEmpty(_saves.overflag[nd.flagType - 1]))
+                { /* nextの固定化 */
+                    _saves.nextNode.guid = nd.GetNodeGuid(_saves.overflag[nd.flagType - 1]);
                 }
                 else if (!string.IsNullOrEmpty(_saves.over))
                 { /* nextの固定化 */
