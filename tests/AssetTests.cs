@@ -145,7 +145,9 @@ public class AssetTests
         AssetLoad.UpdateImage(img, "");
         Assert.Null(img.sprite);
 
-        Get("pics/b@b");
+        var b = AssetLoad.GetAssetBundleReceiver("pics/b@b");
+        Assert.Equal("LoadAssetBundle.DB(pics/b)= true", Get("pics/b@b").message);
+        Assert.True(b.isSuccess);
         Get("other/c@c");
         AssetLoad.UnloadDB("pics");
         Assert.Equal(3, Keys().Length);

@@ -25,6 +25,8 @@ namespace CoreSystem {
 		public string assetURL = string.Empty;
 
 		public Dictionary<string,AssetBundle> assetDB = new Dictionary<string,AssetBundle>();
+		// Bundles being loaded into assetDB, so that a second load of one waits for the first.
+		HashSet<string> assetLoading = new HashSet<string>();
 
 
 		///<summary>
@@ -310,9 +312,17 @@ namespace CoreSystem {
 
             callback.message = "nothing";
 
+            // A load of the same bundle under way is waited for, and its bundle then reused.
+            while (!bd && assetLoading.Contains(callback.bundle))
+            {
+                yield return null;
+            }
+
             // Cached bundles are reused; a local file takes priority over HTTP.
             if (!assetDB.ContainsKey(callback.bundle) || bd)
             {
+                if (!bd)
+                    assetLoading.Add(callback.bundle);
                 string lpath = AssetsPath + "/" + callback.bundle;
                 callback.message = lpath;
 
@@ -391,6 +401,8 @@ namespace CoreSystem {
             {
                 callback.message = "LoadAssetBundle.DB(" + callback.bundle + ")= true";
             }
+            if (!bd)
+                assetLoading.Remove(callback.bundle);
             Debug.Log(callback.message);
             // Always marked done, even when nothing was found and isSuccess stays false, so
             // waiters never hang.
