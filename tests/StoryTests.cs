@@ -145,6 +145,14 @@ public class StoryTests
         Assert.Contains(Sel + "Select1/Text: \"To the library\"", run.Do("frames:90", "dump"));
     }
 
+    // A window handler without an image object keeps its window sprite when a cut names one.
+    [Fact]
+    public void WindowImageChangeWithoutImageObject()
+    {
+        Bench.Fresh();
+        new GameObject("Window").AddComponent<WindowHandler>().SetWindowImage(0);
+    }
+
     // A click on the message area brings the hidden window back; the story then takes input again.
     [Fact]
     public void ClickAfterHiddenWindowStillAdvances()

@@ -133,7 +133,7 @@ namespace CoreSystem.AdvSystem
         /// </summary>
         public void SetWindowImage(int fn)
         {
-            if (_AdvImageObject.windowImage.Length > 0 && fn < _AdvImageObject.windowImage.Length)
+            if (_AdvImageObject != null && _AdvImageObject.windowImage.Length > 0 && fn < _AdvImageObject.windowImage.Length)
                 m_CanvasWindowImage.sprite = _AdvImageObject.windowImage[fn];
         }
 
