@@ -302,6 +302,8 @@ namespace CoreSystem.RootManager
             MainBgm = d.MainBgm;
             restorBgm = d.restorBgm;
             stopBgm = d.stopBgm;
+            fadeInBgm = d.fadeInBgm;
+            fadeOutBgm = d.fadeOutBgm;
 
             nodeModeType = d.nodeModeType;
             skipScreen = d.skipScreen;
