@@ -903,9 +903,12 @@ public class CoreModalControl : MonoBehaviour
             }
         }
 
-        // Forcing Standby here lets the queue start even when called during Setting or before the
-        // first open. It also overwrites a busy state set by a step that is still running.
-        _State = State.Standby;
+        // Standby lets the queue start when called during Setting or before the first open. A
+        // busy state set by a step that is still running is kept, so the next step waits for it.
+        if (_State == State.Start || _State == State.Setting)
+        {
+            _State = State.Standby;
+        }
     }
 
     public bool IsModalCueAny(GameObject obj)

@@ -24,6 +24,21 @@ public class DialogTests
         Assert.Contains("Title: \"Mode.Check\"", run.Do("click:DialogTest/Test2", "frames:30", "dump"));
     }
 
+    // A pop-up asked for while a timed info dialog is opening waits for it; then the screen below has its input.
+    [Fact]
+    public void AnOpenWaitsForTheStepThatIsRunning()
+    {
+        var run = new GameRun("DialogTestScene");
+        run.Do("frames:120");
+        DialogControl.QueueDialog("info", "a", null, 1f);
+        run.Do("frames:10");
+        InformationCutinControl.QueueInfoNow("pop", "got pop", nameof(InformationTextView));
+        Assert.DoesNotContain("InformationTextView", run.Do("frames:10", "dump"));
+        Assert.Equal("Dialog", CoreModalControl.Instance.avtiveGameObject.name);
+        run.Do("frames:300");
+        Assert.Contains("Title: \"Mode.Check\"", run.Do("click:DialogTest/Test2", "frames:30", "dump"));
+    }
+
     [Fact]
     public void EscapeAsksToQuitAndNoGivesTheTitleItsInputBack()
     {
