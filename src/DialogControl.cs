@@ -184,6 +184,7 @@ public class DialogControl : ControlBase, IDialogControl
 
 		switch ( execQueue.mode ) {
 		case Mode.YesNo:
+		case Mode.YesNoLock:
 			_yesButton.MLabelTarget.text = "はい";
 			_noButton.MLabelTarget.text = "いいえ";
 			_yesButton.gameObject.SetActive ( true );
@@ -193,6 +194,11 @@ public class DialogControl : ControlBase, IDialogControl
 		case Mode.Check:
 			_noButton.MLabelTarget.text = "確認";
 			_noButton.gameObject.SetActive ( true );
+			ShowTextSetter ( execQueue.title , execQueue.text );
+			break;
+		case Mode.Yes:
+			_yesButton.MLabelTarget.text = "はい";
+			_yesButton.gameObject.SetActive ( true );
 			ShowTextSetter ( execQueue.title , execQueue.text );
 			break;
 
