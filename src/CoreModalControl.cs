@@ -852,15 +852,15 @@ public class CoreModalControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Only names are compared, so a different object with the same name counts as active. Throws
-    /// when no dialog is active but the name is registered.
+    /// Only names are compared, so a different object with the same name counts as active. False
+    /// while no dialog is active.
     /// </summary>
     public bool IsActive(string str)
     {
         var acth = _controlList.FirstOrDefault(a => a.name == str);
         if (acth != null)
         {
-            return avtiveGameObject.name == acth.name;
+            return avtiveGameObject != null && avtiveGameObject.name == acth.name;
         }
         return false;
     }

@@ -11,14 +11,22 @@ public class DialogTests
     public void QueuedDialogsShowInTurnAndAnswerTheirCallbacks()
     {
         var run = new GameRun("DialogTestScene");
-        run.Do("frames:120");
+        run.Do("frames:1");
+        Assert.False(CoreModalControl.Instance.IsActive("Dialog"));
+        run.Do("frames:119");
         var answers = new List<string>();
         DialogControl.QueueDialog("first", "a", b => answers.Add("first=" + b));
         DialogControl.QueueDialog("second", "b", b => answers.Add("second=" + b), DialogControl.Mode.Check);
+        DialogControl.QueueDialog("third", "c", b => answers.Add("third=" + b), DialogControl.Mode.Yes);
+        DialogControl.QueueDialog("fourth", "d", b => answers.Add("fourth=" + b), DialogControl.Mode.YesNoLock);
         Assert.Contains("Title: \"first\"", run.Do("frames:30", "dump"));
         Assert.Contains("Title: \"second\"", run.Do(Yes, "frames:60", "dump"));
+        var third = run.Do(No, "frames:60", "dump");
+        Assert.Contains("Title: \"third\"", third);
+        Assert.DoesNotContain("noButton", third);
+        Assert.Contains("noButton/Text: \"いいえ\"", run.Do(Yes, "frames:60", "dump"));
         run.Do(No, "frames:60");
-        Assert.Equal(new[] { "first=True", "second=False" }, answers);
+        Assert.Equal(new[] { "first=True", "second=False", "third=True", "fourth=False" }, answers);
 
         // The test screen below has its input back: its button opens the next dialog.
         Assert.Contains("Title: \"Mode.Check\"", run.Do("click:DialogTest/Test2", "frames:30", "dump"));
