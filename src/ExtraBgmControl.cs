@@ -200,6 +200,13 @@ public class ExtraBgmControl : ControlBase
             return;
         }
 
+        // Another track selected while paused stops the paused one, so the selected track starts
+        // from its beginning.
+        if (played == 2 && playTracks != tracks)
+        {
+            BgmStop();
+        }
+
         // Resuming from pause passes the slider value, which Update only moves while playing, so
         // playback continues from where it was paused.
         if (played == 2)
@@ -275,27 +282,34 @@ public class ExtraBgmControl : ControlBase
 
     /// <summary>
     /// Wraps at both ends: going back from 0 gives the last index, going past the last gives 0.
+    /// Locked tracks are stepped over, and the track reached is selected as a click on it would.
     /// </summary>
     public void BgmTrack(bool nx)
     {
-        if (nx)
+        int n = 0;
+        do
         {
-            tracks++;
-        }
-        else
-        {
-            tracks--;
-        }
+            if (nx)
+            {
+                tracks++;
+            }
+            else
+            {
+                tracks--;
+            }
 
-        if (tracks < 0)
-        {
-            tracks = _datas.Count - 1;
-        }
-        
-        if (tracks >= _datas.Count)
-        {
-            tracks = 0;
-        }
+            if (tracks < 0)
+            {
+                tracks = _datas.Count - 1;
+            }
+
+            if (tracks >= _datas.Count)
+            {
+                tracks = 0;
+            }
+        } while (++n < _datas.Count && !(SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[tracks].ident) || GameDatas.debugSwitch[0]));
+
+        SelectTrack(tracks);
     }
 
     public override IEnumerator OnOpen()

@@ -120,7 +120,7 @@ public class ExtrasTests
         SystemDataSet.Save.advDataControl.SetBgmLog("bgm/daylight");
         run.Do("click:Title/Menu/ExtraButton", "frames:120", "click:Extra/Tabs/button3", "frames:120");
         var bgm = Get<ExtraBgmControl>("ExtraBgm");
-        const string track = "click:ExtraBgm/Panel/BgmMode/Track/track";
+        const string track = "click:ExtraBgm/Panel/BgmMode/Track/track", pages = "click:ExtraBgm/Panel/BgmMode/Pages/";
         // Track buttons navigate explicitly: to their neighbours, and from the edge rows to play / stop.
         var nav = GameObject.Find("ExtraBgm/Panel/BgmMode/Track/track0").GetComponent<UnityEngine.UI.Selectable>().navigation;
         Assert.Equal("Explicit PlayButton StopButton track1", $"{nav.mode} {nav.selectOnUp.name} {nav.selectOnDown.name} {nav.selectOnRight.name}");
@@ -129,8 +129,8 @@ public class ExtrasTests
         Assert.Equal(0, bgm.played);
         run.Do(track + "1", "frames:60");
         Assert.Equal(1, bgm.played);
-        Assert.Contains("[slider 0.25]", run.Do("click:ExtraBgm/Panel/BgmMode/Pages/PauseButton", "frames:30", "dump"));
-        Assert.Contains("[slider 0.38]", run.Do("click:ExtraBgm/Panel/BgmMode/Pages/PlayButton", "frames:30", "dump"));
+        Assert.Contains("[slider 0.25]", run.Do(pages + "PauseButton", "frames:30", "dump"));
+        Assert.Contains("[slider 0.38]", run.Do(pages + "PlayButton", "frames:30", "dump"));
         run.Do(track + "1");
         Assert.Equal(0, bgm.played);
         Assert.Contains("PlayTrackText: \"Daylight\"", run.Do(track + "1", "frames:60", "dump"));
@@ -139,10 +139,17 @@ public class ExtrasTests
         Assert.Contains("TrackSlider: [slider 0]", end);
         Assert.DoesNotContain("PlayTrackText", end);
 
+        // Stepping steps over the locked first track and selects the one reached; play after a pause starts it.
+        SystemDataSet.Save.advDataControl.SetBgmLog("bgm/bgm01");
         bgm.tracks = 0;
         bgm.BgmTrack(false);
         Assert.Equal(2, bgm.tracks);
         bgm.BgmTrack(true);
-        Assert.Equal(0, bgm.tracks);
+        Assert.Equal(1, bgm.tracks);
+        Assert.Contains("BgmMode/TrackText: \"Daylight\"", run.Do("dump"));
+        run.Do(pages + "PlayButton", "frames:30", pages + "PauseButton");
+        bgm.BgmTrack(true);
+        Assert.Contains("PlayTrackText: \"Evening\"", run.Do(pages + "PlayButton", "frames:30", "dump"));
+        Assert.Equal("bgm/bgm01", CoreSystem.SoundManager.SoundManager5.Instance.bgm.file);
     }
 }
