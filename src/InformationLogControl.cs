@@ -38,7 +38,7 @@ public class InformationLogControl : ComponentsBase
 
 	/// <summary>
 	/// Counts lines still sliding in, shared by all log controls. Timeouts are processed only while
-	/// it is 0.
+	/// it is 0. A line destroyed while it slides in takes its count back.
 	/// </summary>
 	public static int moveLogs = 0;
 
@@ -76,6 +76,7 @@ public class InformationLogControl : ComponentsBase
 			StopCoroutine(coroutine);
 		}
 		coroutine = null;
+		isMotion = false;
 		for (int i = 0; i < Logs.Count; i++)
 		{
 			UnityEngine.Object.Destroy(Logs[i]);
@@ -89,8 +90,11 @@ public class InformationLogControl : ComponentsBase
 		if (coroutine != null)
 		{
 			StopCoroutine(coroutine);
+			// The line the stopped motion was hiding times out again, so the next motion removes it.
+			Logs[0].GetComponent<InformationLogHandler>().isTimeOut = true;
 		}
 		coroutine = null;
+		isMotion = false;
 		DialogQueue.Clear();
 	}
 
@@ -120,9 +124,8 @@ public class InformationLogControl : ComponentsBase
 		if (coroutine == null && Logs[0].GetComponent<InformationLogHandler>().isTimeOut)
 		{
 			coroutine = LogTimeOutMotion();
-			// Stopping the coroutine later uses the stored reference, which is a separate
-			// enumerator from the one started here.
-			StartCoroutine(LogTimeOutMotion());
+			// The stored enumerator is the one started, so ClearLog and ClearCue can stop it.
+			StartCoroutine(coroutine);
 		}
 	}
 
