@@ -82,7 +82,6 @@ public class InformationLogControl : ComponentsBase
 			UnityEngine.Object.Destroy(Logs[i]);
 		}
 		Logs.Clear();
-		moveLogs = 0;
 	}
 
 	public void ClearCue()

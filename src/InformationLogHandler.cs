@@ -19,6 +19,8 @@ public class InformationLogHandler : ComponentsBase
 
 	public float TimeOut = 5f;
 
+	private bool isMove;
+
 	public override void ResetControlComponents()
 	{
 		SetControlComponents();
@@ -31,6 +33,14 @@ public class InformationLogHandler : ComponentsBase
 
 	private void Start()
 	{
+	}
+
+	private void OnDestroy()
+	{
+		if (isMove)
+		{
+			InformationLogControl.moveLogs--;
+		}
 	}
 
 	private void Update()
@@ -63,6 +73,7 @@ public class InformationLogHandler : ComponentsBase
 	private IEnumerator ShowExec(int c)
 	{
 		InformationLogControl.moveLogs++;
+		isMove = true;
 		m_Text.text = Data.text;
 		// Waits one frame so the Text has its laid-out width before it is measured.
 		yield return new WaitForEndOfFrame();
@@ -83,6 +94,7 @@ public class InformationLogHandler : ComponentsBase
 		yield return new WaitForSecondsRealtime(0.4f);
 		// The slide-in counts as finished after 0.4s, slightly longer than the 0.3s tween.
 		InformationLogControl.moveLogs--;
+		isMove = false;
 		yield return new WaitForSecondsSkip(TimeOut);
 		isTimeOut = true;
 	}

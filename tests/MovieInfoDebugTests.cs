@@ -97,6 +97,29 @@ public class MovieInfoDebugTests
         Assert.DoesNotContain("InformationLog/LogLines/log", run.Do("frames:120", "dump"));
     }
 
+    // Clearing while the oldest line scrolls off stops that motion, so a line added after it stays and times out;
+    // clearing one log while a line of another slides in keeps the timeouts going.
+    [Fact]
+    public void ClearingTheSideLogStopsItsMotionAndLeavesOtherLogsRunning()
+    {
+        var run = new GameRun();
+        run.Do("frames:400");
+        var log = Object.FindObjectOfType<InformationLogControl>();
+        log.QueueDialog("old");
+        run.Do("frames:335");
+        log.ClearLog();
+        log.QueueDialog("new");
+        Assert.Contains("InformationLog/LogLines/log0/Text: \"new\"", run.Do("frames:30", "dump"));
+        Assert.DoesNotContain("\"new\"", run.Do("frames:400", "dump"));
+
+        Object.Instantiate(log.gameObject).GetComponent<InformationLogControl>().QueueDialog("other");
+        run.Do("frames:2");
+        log.ClearLog();
+        log.QueueDialog("again");
+        Assert.Contains("\"again\"", run.Do("frames:30", "dump"));
+        Assert.DoesNotContain("\"again\"", run.Do("frames:400", "dump"));
+    }
+
     [Fact]
     public void DebugWindowTogglesShowsNodeSetsSwitchAndFlagViewerMarks()
     {
