@@ -137,7 +137,7 @@ namespace CoreSystem.DebugMonitor
             string o = string.Empty;
             if (i < _eventName.Count)
             {
-                o = _eventName[i];
+                o = _eventlist[_eventName[i]];
             }
             return o;
         }
