@@ -286,29 +286,29 @@ public class ExtraBgmControl : ControlBase
     /// </summary>
     public void BgmTrack(bool nx)
     {
-        int n = 0;
-        do
+        if (nx)
         {
-            if (nx)
-            {
-                tracks++;
-            }
-            else
-            {
-                tracks--;
-            }
+            tracks++;
+        }
+        else
+        {
+            tracks--;
+        }
 
-            if (tracks < 0)
-            {
-                tracks = _datas.Count - 1;
-            }
+        if (tracks < 0)
+        {
+            tracks = _datas.Count - 1;
+        }
+        
+        if (tracks >= _datas.Count)
+        {
+            tracks = 0;
+        }
 
-            if (tracks >= _datas.Count)
-            {
-                tracks = 0;
-            }
-        } while (++n < _datas.Count && !(SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[tracks].ident) || GameDatas.debugSwitch[0]));
-
+        for (int n = 1; n < _datas.Count && !(SystemDataSet.Save.advDataControl.CheckBgmLog(_datas[tracks].ident) || GameDatas.debugSwitch[0]); n++)
+        {
+            tracks = (tracks + (nx ? 1 : _datas.Count - 1)) % _datas.Count;
+        }
         SelectTrack(tracks);
     }
 
