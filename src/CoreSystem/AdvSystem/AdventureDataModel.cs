@@ -494,10 +494,10 @@ namespace CoreSystem.AdvSystem
                             {
                                 if (controlData.IsEnableCallStack)
                                 {
-                                    var fl = controlData.returnCall();
-                                    controlData.jumpfile = fl.file;
-                                    controlData.indexNum = fl.index;
-                                    controlData.IsCall = fl.isCall;
+                                    var caller = controlData.returnCall();
+                                    controlData.jumpfile = caller.file;
+                                    controlData.indexNum = caller.index;
+                                    controlData.IsCall = caller.isCall;
                                 }
                             }
                                 break;
@@ -608,11 +608,11 @@ namespace CoreSystem.AdvSystem
                 if (controlData.IsCall)
                 {
                     // CALLしている場合は前のシーンにもどる
-                    var fl = controlData.returnCall();
+                    var caller = controlData.returnCall();
                     controlData.jumpfile = string.Empty;
-                    controlData.filename = fl.file;
-                    controlData.indexNum = fl.index;
-                    controlData.IsCall = fl.isCall;
+                    controlData.filename = caller.file;
+                    controlData.indexNum = caller.index;
+                    controlData.IsCall = caller.isCall;
                     _mainLoopStatus = MainLoopStatus.start;
                 }
                 else
@@ -661,11 +661,11 @@ namespace CoreSystem.AdvSystem
         /// A channel of -1 checks the master voice volume. Any other value is treated as 1-based,
         /// so channel 1 reads subVoiceVolume[0].
         /// </summary>
-        public bool GetVolPlayVoice(int nt)
+        public bool GetVolPlayVoice(int channel)
         {
-            if (nt != -1)
+            if (channel != -1)
             {
-                if (SoundManager5.Save.subVoiceVolume[nt - 1] == 0)
+                if (SoundManager5.Save.subVoiceVolume[channel - 1] == 0)
                 {
                     return false;
                 }
@@ -767,17 +767,17 @@ namespace CoreSystem.AdvSystem
                 // reveal more slowly.
                 if (!skip && options.textSpeeds > 0f)
                 {
-                    var kt = ((1f / 30f) * (options.textSpeeds * 0.1f));
-                    var tm = ((float) stage.window.text.Length * kt);
+                    var charTime = ((1f / 30f) * (options.textSpeeds * 0.1f));
+                    var revealTime = stage.window.text.Length * charTime;
                     UiBase.CanvasWindow.CanvasText.text = texts;
 
-                    var wtm = 0f;
+                    var elapsed = 0f;
                     UiBase.CanvasWindow.CanvasText.maxVisibleCharacters = 0;
                     textCounterEnable = true;
-                    while (wtm < tm && textCounterEnable)
+                    while (elapsed < revealTime && textCounterEnable)
                     {
-                        UiBase.CanvasWindow.CanvasText.maxVisibleCharacters = Mathf.FloorToInt(stage.window.text.Length * (wtm / tm));
-                        wtm += Time.deltaTime;
+                        UiBase.CanvasWindow.CanvasText.maxVisibleCharacters = Mathf.FloorToInt(stage.window.text.Length * (elapsed / revealTime));
+                        elapsed += Time.deltaTime;
                         yield return null;
                     }
 
@@ -850,8 +850,8 @@ namespace CoreSystem.AdvSystem
 
             for (var i = 0; i < enableSelectors.Count; i++)
             {
-                var fbl = systemData.GetSelectLog(controlData.filename, controlData.indexNum, enableSelectors[i].id);
-                _advDataControl.CanvasSelect.SetSelect(i, enableSelectors[i].text, fbl ? _selectColor : Color.white);
+                var chosenBefore = systemData.GetSelectLog(controlData.filename, controlData.indexNum, enableSelectors[i].id);
+                _advDataControl.CanvasSelect.SetSelect(i, enableSelectors[i].text, chosenBefore ? _selectColor : Color.white);
             }
 
             CoreModalControl.Instance.activeModal(_advDataControl.CanvasSelect.gameObject);
@@ -977,11 +977,11 @@ namespace CoreSystem.AdvSystem
 
                 if (stage.mainimage[i].moveData.Count > 0)
                 {
-                    var cra = stage.mainimage[i];
-                    if (cra.moveData[0].moveTime > 0f)
+                    var chara = stage.mainimage[i];
+                    if (chara.moveData[0].moveTime > 0f)
                     {
-                        CharsStage.Sprites[cra.id].setMoveTween(cra);
-                        CharsStage.subSprites[cra.id].setColorTween(cra);
+                        CharsStage.Sprites[chara.id].setMoveTween(chara);
+                        CharsStage.subSprites[chara.id].setColorTween(chara);
                     }
                 }
             }
@@ -1080,7 +1080,7 @@ namespace CoreSystem.AdvSystem
             {
                 var rec = AssetLoad.GetAssetBundleReceiver("maskimage/" + stage.effect.transfx_mask);
                 yield return rec;
-                var text2d = (Texture2D) AssetLoad.Load<Texture2D>(rec);
+                var text2d = AssetLoad.Load<Texture2D>(rec);
                 _fontRawTexture.material.SetTexture("_MaskTex", text2d);
             }
             else
@@ -1104,13 +1104,12 @@ namespace CoreSystem.AdvSystem
             var color = stage.effect.fix_color.ToColor();
             _FixImage.image.color = color;
             var st = ((stage.effect.fix_alpha == 0) ? 1 : 0);
-            var ed = st == 1 ? 0 : 1;
             _FixImage.material.SetFloat("_Range", st);
             if (!string.IsNullOrEmpty(stage.effect.fix_mask))
             {
                 var rec = AssetLoad.GetAssetBundleReceiver("maskimage/" + stage.effect.fix_mask);
                 yield return rec;
-                var text2d = (Texture2D) AssetLoad.Load<Texture2D>(rec);
+                var text2d = AssetLoad.Load<Texture2D>(rec);
                 _FixImage.material.SetTexture("_MaskTex", text2d);
             }
             else
@@ -1122,7 +1121,7 @@ namespace CoreSystem.AdvSystem
             {
                 var rec = AssetLoad.GetAssetBundleReceiver(stage.effect.fix_image);
                 yield return rec;
-                var text2d = (Texture2D) AssetLoad.Load<Texture2D>(rec);
+                var text2d = AssetLoad.Load<Texture2D>(rec);
                 _FixImage.image.sprite = Sprite.Create(text2d, new Rect(0f, 0f, text2d.width, text2d.height), new Vector2(0.5f, 0.5f));
             }
             else
@@ -1300,7 +1299,7 @@ namespace CoreSystem.AdvSystem
                 }
             }
 
-            var fdl = !stage.controlCut;
+            var draw = !stage.controlCut;
 
             GameDataSaveSet.Instance.rootManagerSaveSet.SaveSubName = stage.subTitle;
 
@@ -1309,13 +1308,13 @@ namespace CoreSystem.AdvSystem
             if (stage.preEvent != null)
             {
                 // ラベル実行時のイベント呼び出し
-                var huk = executeEvent(stage.preEvent, EventClassBase.EventType.Pre, -1);
+                var labelIndex = executeEvent(stage.preEvent, EventClassBase.EventType.Pre, -1);
                 // The index returned by the event picks from the event's own label list. Values
                 // outside that list keep the cut's own jump label.
-                if (huk > -1 && huk < stage.preEvent.label.Count)
+                if (labelIndex > -1 && labelIndex < stage.preEvent.label.Count)
                 {
                     // ここでは実体として存在しないラベルは認めない
-                    controlData.jumplabel = stage.preEvent.label[huk];
+                    controlData.jumplabel = stage.preEvent.label[labelIndex];
                 }
             }
 
@@ -1350,18 +1349,17 @@ namespace CoreSystem.AdvSystem
                         IsSkipMode = false;
 
                         var rm = GameDataSaveSet.Instance.rootManagerSaveSet;
-                        var snn = string.Empty;
+                        var sceneName = string.Empty;
                         if (rm.SaveSubName != string.Empty)
                         {
-                            var nr = rm.SaveName + " " + rm.SaveSubName;
-                            snn = nr;
+                            sceneName = rm.SaveName + " " + rm.SaveSubName;
                         }
 
                         // A skippable scene is hidden. The cut is treated as not shown and all
                         // sound stops.
-                        fdl = false;
+                        draw = false;
                         SoundManager5.Instance.StopAll();
-                        UiBase.ShowSceneJump(true, snn);
+                        UiBase.ShowSceneJump(true, sceneName);
                         AdventureDataControl.stageStatus = AdvStageStatus.sceneSkip;
                     }
                     else
@@ -1371,7 +1369,7 @@ namespace CoreSystem.AdvSystem
                 }
             }
 
-            return fdl;
+            return draw;
         }
 
         private IEnumerator SetViewDataStage(bool skip)
@@ -1577,10 +1575,10 @@ namespace CoreSystem.AdvSystem
         /// </summary>
         public int executeEvent(ViewCallbackEventData ev, EventClassBase.EventType tp, int sel)
         {
-            var hk = -1;
+            var result = -1;
             if ((tp != EventClassBase.EventType.Select) && ev.testMode > -1)
             {
-                hk = ev.testMode;
+                result = ev.testMode;
             }
             else
             {
@@ -1588,22 +1586,22 @@ namespace CoreSystem.AdvSystem
                 // depends on the current cut's pre-event.
                 if (!string.IsNullOrEmpty(stage.preEvent.func))
                 {
-                    Debug.Log("executeEvent(" + ev.func + "[" + ev.option + "])= " + hk);
+                    Debug.Log("executeEvent(" + ev.func + "[" + ev.option + "])= " + result);
                     if ((tp == EventClassBase.EventType.Select) && ev.testMode > -1)
                     {
                         sel = ev.testMode;
                     }
 
-                    var fl = ev.func.TrimEnd(';').Split(';');
-                    for (var i = 0; i < fl.Length; i++)
+                    var funcs = ev.func.TrimEnd(';').Split(';');
+                    for (var i = 0; i < funcs.Length; i++)
                     {
-                        var qr = _advEventUser.callFunction(fl[i], cutdata, stage, sel, tp);
-                        hk = (qr != null) ? (int) qr : hk;
+                        var funcResult = _advEventUser.callFunction(funcs[i], cutdata, stage, sel, tp);
+                        result = (funcResult != null) ? (int) funcResult : result;
                     }
                 }
             }
 
-            return hk;
+            return result;
         }
 
 
