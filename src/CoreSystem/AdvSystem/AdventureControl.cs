@@ -158,7 +158,6 @@ namespace CoreSystem.AdvSystem {
 			}
 			if( !IsShow) {
 				IsShow = true;
-				var hp = CoreModalControl.Instance.HelpObject;
 				if (AdventureDataModel.isLoaded){
 					AdventureDataModel.SetLockRelease();
 				}

@@ -161,13 +161,13 @@ namespace CoreSystem.AdvSystem
         public void SetAutoFaceImage(ViewTextData vt)
         {
             // The face z is bumped by one so the face draws in front of the default layer.
-            ViewImageData novel = new ViewImageData();
-            novel.image = vt.face.image;
-            novel.addimage = vt.face.addimage;
-            novel.transform.position.z++;
-            novel.enable = true;
+            ViewImageData face = new ViewImageData();
+            face.image = vt.face.image;
+            face.addimage = vt.face.addimage;
+            face.transform.position.z++;
+            face.enable = true;
 
-            _FaceSprite.updateSpriteData(novel, true, false);
+            _FaceSprite.updateSpriteData(face, true, false);
         }
     }
 }
