@@ -38,7 +38,7 @@ namespace CoreSystem.RootManager
         /// Name of the node file now loaded into _nodedatas; static so it survives scene loads. The
         /// starting value only has to differ from any real file so the first pass loads one.
         /// </summary>
-        private static string backupFile = "none";
+        private static string loadedNodeFile = "none";
         public static readonly string titleSceneName = "TitleScene";
 
         public NodeDataSave nodedatas { get { return _nodedatas; } }
@@ -189,11 +189,11 @@ namespace CoreSystem.RootManager
                 isStart = true;
                 // Swaps the node file only when the current file changed and is not empty; if the
                 // file is not found, the old node set stays in use.
-                if (backupFile != _saves.currentNode.file && !string.IsNullOrEmpty(_saves.currentNode.file))
+                if (loadedNodeFile != _saves.currentNode.file && !string.IsNullOrEmpty(_saves.currentNode.file))
                 {
                     NodeDataSave nz = _rootManagerDatas.GetNodeDataSave(_saves.currentNode.file);
                     _nodedatas = (nz != null) ? nz : _nodedatas;
-                    backupFile = _saves.currentNode.file;
+                    loadedNodeFile = _saves.currentNode.file;
                 }
 
                 RootManagerDataNode nd = _nodedatas.FindNodesGuid(_saves.currentNode.guid);
@@ -594,10 +594,10 @@ namespace CoreSystem.RootManager
 
         /// <summary>
         /// Runs a ';'-separated list of event names, skipping any that hold '#'. Empty input
-        /// returns -1. With sb false only _nodeEvent is called. A non-null result that is not an
+        /// returns -1. With includeNodeEvents false only _nodeEvent is called. A non-null result that is not an
         /// int throws on the cast.
         /// </summary>
-        private int EventCallsNcalc(string ev, RootManagerDataNode nd, EventClassBase.EventType tp, bool sb)
+        private int EventCallsNcalc(string ev, RootManagerDataNode nd, EventClassBase.EventType tp, bool includeNodeEvents)
         {
             int ixr = -1;
             if (string.IsNullOrEmpty(ev))
@@ -615,7 +615,7 @@ namespace CoreSystem.RootManager
 
                 object x = _nodeEvent.callFunction(opt, new object[] { _saves, nd, tp, ixr });
                 ixr = (x != null) ? (int)x : ixr;
-                if (sb)
+                if (includeNodeEvents)
                 {
                     foreach (EventClassBase e in _nodeEvents)
                     {
@@ -768,7 +768,6 @@ namespace CoreSystem.RootManager
         /// </summary>
         private void _GoNextNode(string n)
         {
-            RootManagerSaveSet ss = GameDataSaveSet.Instance.rootManagerSaveSet;
             _saves.nextNode.guid = n;
             _saves.over = string.Empty;
             StartProcess(2);
