@@ -80,8 +80,7 @@ namespace CoreSystem {
 		}
 
 		public string GetAssetsPath(){
-        	string p = UnityEngine.Application.streamingAssetsPath;
-			return p;
+        	return UnityEngine.Application.streamingAssetsPath;
 		}
 
 		///<summary>
@@ -301,10 +300,10 @@ namespace CoreSystem {
         }
 
         /// <summary>
-        /// ch selects the legacy WWW path over UnityWebRequest; bd marks a scene bundle, which
+        /// useWww selects the legacy WWW path over UnityWebRequest; sceneBundle marks a scene bundle, which
         /// forces a load and skips caching.
         /// </summary>
-        public IEnumerator AssetLoadeStreamingAssets(AssetBundleReceiver callback,bool ch = false,bool bd=false)
+        public IEnumerator AssetLoadeStreamingAssets(AssetBundleReceiver callback,bool useWww = false,bool sceneBundle=false)
         {
             // Waits one frame so the caller can hold the receiver before any state changes.
             yield return null;
@@ -313,15 +312,15 @@ namespace CoreSystem {
             callback.message = "nothing";
 
             // A load of the same bundle under way is waited for, and its bundle then reused.
-            while (!bd && assetLoading.Contains(callback.bundle))
+            while (!sceneBundle && assetLoading.Contains(callback.bundle))
             {
                 yield return null;
             }
 
             // Cached bundles are reused; a local file takes priority over HTTP.
-            if (!assetDB.ContainsKey(callback.bundle) || bd)
+            if (!assetDB.ContainsKey(callback.bundle) || sceneBundle)
             {
-                if (!bd)
+                if (!sceneBundle)
                     assetLoading.Add(callback.bundle);
                 string lpath = AssetsPath + "/" + callback.bundle;
                 callback.message = lpath;
@@ -338,7 +337,7 @@ namespace CoreSystem {
                     callback.SetSuccess(ab != null);
                     if (callback.isSuccess)
                     {
-                        if(!bd)
+                        if(!sceneBundle)
                           assetDB[callback.bundle] = ab;
                         callback.message = "LoadAssetBundle.localload(" + callback.bundle + ")= " + lpath;
                     }
@@ -352,7 +351,7 @@ namespace CoreSystem {
                     string path = GetURI(callback.bundle);
                     Debug.Log($"LoadAssetBundle = {path}".Cyan());
 
-                    if (ch) {
+                    if (useWww) {
                         using (WWW dl = new WWW(path))
                         {
                           while (!dl.isDone)
@@ -362,7 +361,7 @@ namespace CoreSystem {
                           callback.SetSuccess(string.IsNullOrEmpty(dl.error));
                           if (callback.isSuccess)
                           {
-                            if (!bd)
+                            if (!sceneBundle)
                                 assetDB[callback.bundle] = dl.assetBundle;
                             callback.message = "LoadAssetBundle.download= " + callback.bundle+" -> "+path;
                           }
@@ -385,7 +384,7 @@ namespace CoreSystem {
                             callback.SetSuccess(string.IsNullOrEmpty(dl.error));
                             if (callback.isSuccess)
                             {
-                                if (!bd)
+                                if (!sceneBundle)
                                     assetDB[callback.bundle] = DownloadHandlerAssetBundle.GetContent(dl);
                                 callback.message = "LoadAssetBundle.download= " + callback.bundle+" -> "+path;
                             }
@@ -401,7 +400,7 @@ namespace CoreSystem {
             {
                 callback.message = "LoadAssetBundle.DB(" + callback.bundle + ")= true";
             }
-            if (!bd)
+            if (!sceneBundle)
                 assetLoading.Remove(callback.bundle);
             Debug.Log(callback.message);
             // Always marked done, even when nothing was found and isSuccess stays false, so
