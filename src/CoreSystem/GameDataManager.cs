@@ -140,8 +140,8 @@ namespace CoreSystem
 			Type type = null;
 			type = System.Type.GetType ("CoreSystem.AdvSystem.AdvEventUser");
 			if (type != null) {
-				AdvEventUserBase temp = Activator.CreateInstance (type) as AdvEventUserBase;
-				temp.InitializationUserFlags (saves.datas.userControlDataSet.Flg,us);
+				AdvEventUserBase advEventUser = Activator.CreateInstance (type) as AdvEventUserBase;
+				advEventUser.InitializationUserFlags (saves.datas.userControlDataSet.Flg,us);
 			}
 			type = System.Type.GetType ("CoreSystem.RootManager.DefaultNodeEventClass");
 			if (type != null) {
@@ -271,17 +271,17 @@ namespace CoreSystem
 
 		public HashSet<EventClassBase> SetClassData()
 		{
-			HashSet<EventClassBase> type = new HashSet<EventClassBase> ();
+			HashSet<EventClassBase> events = new HashSet<EventClassBase> ();
 			Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies ();
 			foreach (Assembly assembly in assemblies) {
 				foreach (Type attrType in assembly.GetTypes()) {
 					if (attrType.GetCustomAttributes (typeof(RootManager.RootManagerEventAttribute), true).Length > 0) {
-						type.Add((EventClassBase)Activator.CreateInstance (attrType));
+						events.Add((EventClassBase)Activator.CreateInstance (attrType));
 					}
 				}
 			}
-			Debug.Log ("SetClassData= "+type.Count);
-			return type;
+			Debug.Log ("SetClassData= "+events.Count);
+			return events;
 		}
 
 		public T[] FindObjectOfInterfaces<T>() where T:class

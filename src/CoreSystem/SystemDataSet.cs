@@ -54,8 +54,8 @@ namespace CoreSystem
 			Type type = null;
 			type = System.Type.GetType ("CoreSystem.AdvSystem.AdvEventUser");
 			if (type != null) {
-				AdvEventUserBase temp = Activator.CreateInstance (type) as AdvEventUserBase;
-				temp.InitializationSystemFlags (Flg,this);
+				AdvEventUserBase advEventUser = Activator.CreateInstance (type) as AdvEventUserBase;
+				advEventUser.InitializationSystemFlags (Flg,this);
 			}
 			type = System.Type.GetType ("CoreSystem.RootManager.DefaultNodeEventClass");
 			if (type != null) {
