@@ -19,12 +19,12 @@ namespace CoreSystem.DebugMonitor
         /// <summary>
         /// コンストラクタ
         /// </summary>
-        /// <param name="tp"></param>
-        public DebugEventSetAttribute(string tp)
+        /// <param name="memo"></param>
+        public DebugEventSetAttribute(string memo)
         {
             // Memo is the text shown in the debug menu and also becomes the value stored for the
             // method name.
-            this.Memo = tp;
+            this.Memo = memo;
         }
 
     }
