@@ -14,11 +14,11 @@ namespace CoreSystem.DebugMonitor
         /// Index is the switch number matched by GetSwitchSet and GetSwitchMemo; Update decides
         /// whether SwitchCall broadcasts.
         /// </summary>
-        public DebugSwitchSet(int ix,string tp,bool up)
+        public DebugSwitchSet(int index,string memo,bool update)
         {
-            Index = ix;
-            Memo = tp;
-            Update = up;
+            Index = index;
+            Memo = memo;
+            Update = update;
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace CoreSystem.DebugMonitor
         {
             // DeclaredOnly excludes inherited members, so only methods declared on
             // DebugFunctionSet itself are registered.
-            var m = typeof(DebugFunctionSet).GetMembers
+            var members = typeof(DebugFunctionSet).GetMembers
                 (System.Reflection.BindingFlags.Public
            | System.Reflection.BindingFlags.NonPublic
            | System.Reflection.BindingFlags.Instance
@@ -182,11 +182,11 @@ namespace CoreSystem.DebugMonitor
 
             this._eventlist.Clear();
             this._eventName.Clear();
-            foreach (var member in m)
+            foreach (var member in members)
             {
-                object[] subAttribute_custom =
+                object[] attributes =
                     member.GetCustomAttributes(typeof(DebugEventSetAttribute), false);
-                foreach (DebugEventSetAttribute attribute in subAttribute_custom)
+                foreach (DebugEventSetAttribute attribute in attributes)
                 {
                     // Dictionary.Add throws on a repeated name, so overloaded tagged methods
                     // cannot share a name.
@@ -242,13 +242,13 @@ namespace CoreSystem.DebugMonitor
         {
             // Scans every active GameObject and all its MonoBehaviours each call, which is costly
             // in large scenes.
-            var o = UnityEngine.Object.FindObjectsOfType<GameObject>();
-            foreach (var a in o)
+            var objects = UnityEngine.Object.FindObjectsOfType<GameObject>();
+            foreach (var go in objects)
             {
-                MonoBehaviour[] m = a.GetComponents<MonoBehaviour>();
-                foreach (MonoBehaviour m1 in m)
+                MonoBehaviour[] behaviours = go.GetComponents<MonoBehaviour>();
+                foreach (MonoBehaviour behaviour in behaviours)
                 {
-                    var methods = m1.GetType().GetMethods(System.Reflection.BindingFlags.Public
+                    var methods = behaviour.GetType().GetMethods(System.Reflection.BindingFlags.Public
                    | System.Reflection.BindingFlags.NonPublic
                    | System.Reflection.BindingFlags.Instance
                    | System.Reflection.BindingFlags.DeclaredOnly);
@@ -259,7 +259,7 @@ namespace CoreSystem.DebugMonitor
                         {
                             // Runs once per matching attribute, so a method tagged with T is
                             // invoked with no arguments on every live instance.
-                            method.Invoke(m1, null);
+                            method.Invoke(behaviour, null);
                         }
                     }
                 }
