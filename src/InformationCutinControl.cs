@@ -63,7 +63,7 @@ public class InformationCutinControl : ControlBase
 					}
 				}
 			}
-			Debug.Log((object)("Create InformationCutinControl.callback= " + _callback.Count));
+			Debug.Log("Create InformationCutinControl.callback= " + _callback.Count);
 		}
 	}
 
@@ -134,13 +134,13 @@ public class InformationCutinControl : ControlBase
 	public static void QueueInfo(string t, string l, string c)
 	{
 		DialogQueue.Add(new InformationCutinQueueData(t, l, c, string.Empty));
-		Debug.Log((object)("QueueDialog( " + t + "," + l + "," + c + " )= " + DialogQueue.Count));
+		Debug.Log("QueueDialog( " + t + "," + l + "," + c + " )= " + DialogQueue.Count);
 	}
 
 	public static void QueueInfoNow(string t, string l, string c)
 	{
 		DialogQueue.Add(new InformationCutinQueueData(t, l, c, string.Empty));
-		Debug.Log((object)("QueueDialog( " + t + "," + l + "," + c + " )= " + DialogQueue.Count));
+		Debug.Log("QueueDialog( " + t + "," + l + "," + c + " )= " + DialogQueue.Count);
 		if (Instance != null)
 		{
 			Instance.isDialog = true;
@@ -150,13 +150,13 @@ public class InformationCutinControl : ControlBase
 	public static void QueueInfo(int i, string t, string c)
 	{
 		DialogQueue.Add(new InformationCutinQueueData(i, t, c, string.Empty));
-		Debug.Log((object)("QueueDialog( " + i + "," + t + "," + c + " )= " + DialogQueue.Count));
+		Debug.Log("QueueDialog( " + i + "," + t + "," + c + " )= " + DialogQueue.Count);
 	}
 
 	public static void QueueInfoNow(int i, string t, string c)
 	{
 		DialogQueue.Add(new InformationCutinQueueData(i, t, c, string.Empty));
-		Debug.Log((object)("QueueDialog( " + i + "," + t + "," + c + " )= " + DialogQueue.Count));
+		Debug.Log("QueueDialog( " + i + "," + t + "," + c + " )= " + DialogQueue.Count);
 		if (Instance != null)
 		{
 			Instance.isDialog = true;
@@ -166,13 +166,13 @@ public class InformationCutinControl : ControlBase
 	public static void QueueInfo(int i, string t, string c, string d)
 	{
 		DialogQueue.Add(new InformationCutinQueueData(i, t, c, d));
-		Debug.Log((object)("QueueDialog( " + i + "," + t + "," + c + " )= " + DialogQueue.Count));
+		Debug.Log("QueueDialog( " + i + "," + t + "," + c + " )= " + DialogQueue.Count);
 	}
 
 	public static void QueueInfoNow(int i, string t, string c, string d)
 	{
 		DialogQueue.Add(new InformationCutinQueueData(i, t, c, d));
-		Debug.Log((object)("QueueDialog( " + i + "," + t + "," + c + " )= " + DialogQueue.Count));
+		Debug.Log("QueueDialog( " + i + "," + t + "," + c + " )= " + DialogQueue.Count);
 		if (Instance != null)
 		{
 			Instance.isDialog = true;
@@ -198,12 +198,12 @@ public class InformationCutinControl : ControlBase
 	public void ShowDialog(InformationCutinQueueData eq)
 	{
 		execQueue = eq;
-		Debug.Log((object)("ShowDialog= " + execQueue.text));
-		GameObject gameObject = (GameObject)Resources.Load("InformationCutin/" + execQueue.className);
-		if (gameObject != null)
+		Debug.Log("ShowDialog= " + execQueue.text);
+		GameObject prefab = (GameObject)Resources.Load("InformationCutin/" + execQueue.className);
+		if (prefab != null)
 		{
-			Debug.Log((object)("ShowDialog.prefab= " + gameObject));
-			_infomationObject = UnityEngine.Object.Instantiate(gameObject);
+			Debug.Log("ShowDialog.prefab= " + prefab);
+			_infomationObject = UnityEngine.Object.Instantiate(prefab);
 			_infomationObject.name = execQueue.className;
 			_infomationObject.transform.SetParent(_Stage);
 			_infomationObject.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;

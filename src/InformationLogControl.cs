@@ -100,16 +100,16 @@ public class InformationLogControl : ComponentsBase
 	public void QueueDialog(string t)
 	{
 		DialogQueue.Enqueue(new DialogQueueData(t));
-		Debug.Log((object)("QueueDialog( " + IsShow + "," + t + ")= " + DialogQueue.Count));
+		Debug.Log("QueueDialog( " + IsShow + "," + t + ")= " + DialogQueue.Count);
 	}
 
 	public void ShowDialog(DialogQueueData eq)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(m_LogLine);
-		gameObject.transform.SetParent(m_LogLines.transform);
-		gameObject.name = "log" + Logs.Count;
-		Logs.Add(gameObject);
-		InformationLogHandler component = gameObject.GetComponent<InformationLogHandler>();
+		GameObject logLine = UnityEngine.Object.Instantiate(m_LogLine);
+		logLine.transform.SetParent(m_LogLines.transform);
+		logLine.name = "log" + Logs.Count;
+		Logs.Add(logLine);
+		InformationLogHandler component = logLine.GetComponent<InformationLogHandler>();
 		component.isRight = isRight;
 		component.TimeOut = TimeOut;
 		component.Show(eq, Logs.Count);

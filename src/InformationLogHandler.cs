@@ -80,7 +80,7 @@ public class InformationLogHandler : ComponentsBase
 		// Example: text 100 wide gives w = 120, and the line slides from x 0 to -120, or with
 		// isRight from -1400 to -1280.
 		float w = m_Text.GetComponent<RectTransform>().sizeDelta.x + 20f;
-		float h = (float)c * -24f;
+		float h = c * -24f;
 		float startPos = 0f;
 		float endPos = 0f - w;
 		if (isRight)

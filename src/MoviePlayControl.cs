@@ -91,7 +91,7 @@ public class MoviePlayControl : ControlBase, IModalStartDelay
 		// before loading finishes.
 		OnUnlockInput();
 		float cliptime = (float)_movie.length;
-		Debug.Log(("MoviePlayControl.wait".Field(cliptime) as object));
+		Debug.Log("MoviePlayControl.wait".Field(cliptime));
 		// The wait uses the clip length rather than player state. After it, the modal is restored,
 		// which leads to CloseMotion.
 		yield return new WaitForSecondsSkip(cliptime);
