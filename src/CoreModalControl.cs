@@ -857,10 +857,10 @@ public class CoreModalControl : MonoBehaviour
     /// </summary>
     public bool IsActive(string str)
     {
-        var acth = _controlList.FirstOrDefault(a => a.name == str);
-        if (acth != null)
+        var modal = _controlList.FirstOrDefault(a => a.name == str);
+        if (modal != null)
         {
-            return avtiveGameObject != null && avtiveGameObject.name == acth.name;
+            return avtiveGameObject != null && avtiveGameObject.name == modal.name;
         }
         return false;
     }
@@ -1238,21 +1238,21 @@ public class CoreModalControl : MonoBehaviour
 
     public void CallOpen(string str)
     {
-        GameObject questH = _controlList.FirstOrDefault(a => a.name.Equals(str));
-        if (questH != null)
+        GameObject modal = _controlList.FirstOrDefault(a => a.name.Equals(str));
+        if (modal != null)
         {
-            activeModal(questH);
-            Debug.Log("callOpen= " + questH);
+            activeModal(modal);
+            Debug.Log("callOpen= " + modal);
         }
     }
 
     public void CallClose(string str)
     {
-        GameObject questH = _controlList.FirstOrDefault(a => a.name.Equals(str));
-        if (questH != null)
+        GameObject modal = _controlList.FirstOrDefault(a => a.name.Equals(str));
+        if (modal != null)
         {
-            restorModal(questH);
-            Debug.Log("callClose= " + questH);
+            restorModal(modal);
+            Debug.Log("callClose= " + modal);
         }
     }
 
@@ -1395,10 +1395,10 @@ public class CoreModalControl : MonoBehaviour
     /// </summary>
     public IEnumerator TitleGoback()
     {
-        GameObject gameObject = GameObject.Find("CoreSystem/FrontView");
-        if (gameObject != null)
+        GameObject frontViewObject = GameObject.Find("CoreSystem/FrontView");
+        if (frontViewObject != null)
         {
-            var fv = gameObject.GetComponent<FrontView>();
+            var fv = frontViewObject.GetComponent<FrontView>();
             // The close motion takes 0.4 seconds.
             yield return fv.CloseMotion(0.4f);
         }

@@ -42,24 +42,24 @@ public class DebugUserFlagHander : MonoBehaviour
         var flagList = BaseDataSet<UserControlDataSet>.Save.Flg.ToDictionary();
         foreach (var val in flagList)
         {
-            string v2 = string.Format("{0}={1}", val.Key, val.Value);
-            v2 = v2 + "                              ";
+            string entry = string.Format("{0}={1}", val.Key, val.Value);
+            entry = entry + "                              ";
             // Each entry is padded with 30 spaces and cut to 20 characters, so "a=1" becomes "a=1"
             // plus 17 spaces, and entries longer than 20 are truncated.
-            v2 = v2.Substring(0, 20);
+            entry = entry.Substring(0, 20);
             // Bold only on an exact match with the padded 20-character entry, so the add field
             // must include the trailing spaces to match.
-            if (v2 == _addInput.text)
+            if (entry == _addInput.text)
             {
-                v2 = "<b>" + v2 + "</b>";
+                entry = "<b>" + entry + "</b>";
             }
-            if (!string.IsNullOrEmpty(_findInput.text) && v2.IndexOf(_findInput.text) != -1)
+            if (!string.IsNullOrEmpty(_findInput.text) && entry.IndexOf(_findInput.text) != -1)
             {
-                v2 = "<color=red>" + v2 + "</color>";
+                entry = "<color=red>" + entry + "</color>";
             }
             // No newline is appended; entries sit side by side and rely on the fixed 20-character
             // width to line up.
-            _text.text += v2;
+            _text.text += entry;
         }
 	}
 

@@ -32,10 +32,10 @@ public class ExampleWheelController : MonoBehaviour
 		}
 		// Up arrow spins toward negative x, which gives a positive amount. For example, -30 rad/s
 		// gives 0.3, which is clamped to 0.25.
-		float num = -this.m_Rigidbody.angularVelocity.x / 100f;
+		float motionAmount = -this.m_Rigidbody.angularVelocity.x / 100f;
 		if (this.motionVectorRenderer)
 		{
-			this.motionVectorRenderer.material.SetFloat(ExampleWheelController.Uniforms._MotionAmount, Mathf.Clamp(num, -0.25f, 0.25f));
+			this.motionVectorRenderer.material.SetFloat(ExampleWheelController.Uniforms._MotionAmount, Mathf.Clamp(motionAmount, -0.25f, 0.25f));
 		}
 	}
 }

@@ -111,13 +111,13 @@ public class ExtraEventHandler : CoreMonoBehaviour
 
         for (int i = 0; i < 36; i++)
         {
-            int list = 36 * pg + i;
+            int index = 36 * pg + i;
             ButtonDatas item = new ButtonDatas();
-            item.index = list;
+            item.index = index;
 
-            if (list < _datas.Count)
+            if (index < _datas.Count)
             {
-                var data = _datas[list];
+                var data = _datas[index];
 
                 if (_mode == 0)
                 {
