@@ -16,7 +16,6 @@ public class AdvImageObjectSetter : MonoBehaviour
 
 	private void Awake()
 	{
-		Image component = GetComponent<Image>();
-		component.sprite = _AdvImageObject.windowImage[0];
+		GetComponent<Image>().sprite = _AdvImageObject.windowImage[0];
 	}
 }

@@ -280,8 +280,7 @@ public class DialogControl : ControlBase, IDialogControl
 
         // Unlocks input cancel when a YesNoLock is accepted or when more dialogs are waiting, so
         // the next one can take input.
-        bool kc = (b && execQueue.mode == Mode.YesNoLock) || DialogQueue.Count > 0;
-        if (kc)
+        if ((b && execQueue.mode == Mode.YesNoLock) || DialogQueue.Count > 0)
         {
             CoreModalControl.Instance.SetUnLockInputCancel();
         }

@@ -127,8 +127,7 @@ public class SaveLoadControl : ControlBase, IScrollHandler
                 manager.SaveSubName = string.Empty;
                 BaseDataSet<UserDataSet>.Save.OnDataReset();
 
-                var tex2 = CoreSystem.AssetLoad.Resource<Texture2D>("thumsave/thum_handover.png");
-                _SaveLoadMode.shot = tex2;
+                _SaveLoadMode.shot = CoreSystem.AssetLoad.Resource<Texture2D>("thumsave/thum_handover.png");
             }
 
             yield return StartCoroutine(OnShowMotion());

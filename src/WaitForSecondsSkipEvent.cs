@@ -27,8 +27,7 @@ public class WaitForSecondsSkipEvent : CustomYieldInstruction
         get
         {
             // A negative duration means wait until OnSkip.
-            bool b = _wait < 0f || Time.realtimeSinceStartup < _wait;
-            return b;
+            return _wait < 0f || Time.realtimeSinceStartup < _wait;
         }
     }
 
