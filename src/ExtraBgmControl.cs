@@ -72,7 +72,7 @@ public class ExtraBgmControl : ControlBase
         var extra = new ExtraSceneDatas();
         // Data set 3 is the track list; buttons past its count are hidden, so it should hold no
         // more than the 68 buttons.
-        _datas = extra.GetData(3);
+        _datas = extra.GetData((int)ExtraMainControl.ExtraMode.BGM);
 
         _Front.rectTransform.anchoredPosition = Vector2.zero;
         _Front.color = Color.black;
