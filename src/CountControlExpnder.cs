@@ -158,11 +158,11 @@ public class CountControlExpnder :CoreSystem. CoreMonoBehaviour
                 {
                     // mix: below the digit's unit, decreasing wraps upward. Example: nx -2 at
                     // value 3 adds 100 - 10 = 90.
-                    int num = (int)Math.Pow(10, Math.Abs(nx));
+                    int nextUnit = (int)Math.Pow(10, Math.Abs(nx));
                     int an = Math.Abs(nx) - 1 == 0 ? 1 : (int)Math.Pow(10, Math.Abs(nx) - 1);
                     if (value < an)
                     {
-                        value += nx > 0 ? an : num - an;
+                        value += nx > 0 ? an : nextUnit - an;
                     }
                     else {
                         value += nx > 0 ? an : -an;
@@ -186,7 +186,6 @@ public class CountControlExpnder :CoreSystem. CoreMonoBehaviour
                 {
                     // clac: below the digit's unit, decreasing does nothing instead of going
                     // negative.
-                    int num = (int)Math.Pow(10, Math.Abs(nx));
                     int an = Math.Abs(nx) - 1 == 0 ? 1 : (int)Math.Pow(10, Math.Abs(nx) - 1);
                     if (value < an)
                     {
