@@ -1,4 +1,4 @@
-// Stand-in for outside namespaces the game imports but uses nothing from (gaps A.13); a namespace crosses an assembly only with a type in it.
+// Stand-in for outside namespaces the game imports but uses nothing from; a namespace crosses an assembly only with a type in it.
 namespace UnityEngine.Audio { internal static class NamespaceMarker { } }
 namespace UnityEngine.Rendering { internal static class NamespaceMarker { } }
 namespace UnityEditor { internal static class NamespaceMarker { } }
